@@ -191,6 +191,7 @@ public class Main : MonoBehaviour {
     private void Awake()
     {
         Fader.Instance.FadeOut(1f);
+        LoadResources.init();
     }
     public static Main getInstance()
     {
@@ -431,6 +432,7 @@ public class Main : MonoBehaviour {
         }
         stopSlowMotion();
         mC = false;
+        initLevel();
     }
     public void stopMusic()
     {
