@@ -38,6 +38,10 @@ public class Player : NormalWalker {
 		init();
 		hp = getMaxHp();
 		body = transform.Find("Body");
+	}
+
+	/// <summary>The guns' pools are built once Main.Start has loaded the guns.</summary>
+	void Start() {
 		pool = new Pooling();
 		for (int i = 0; i < bullet.Length; i++) {
 			if (bullet[i] != null) pool.setBulletPool(bulletType[i], 30, bullet[i], explodeId[i]);

@@ -92,11 +92,12 @@ namespace UnityEngine
             Collect(this, includeInactive, list);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject g, bool includeInactive, List<T> list)
+        // The object asked is searched whatever its active state; its children only while active.
+        static void Collect<T>(GameObject g, bool includeInactive, List<T> list, bool self = true)
         {
-            if (!includeInactive && !g.activeInHierarchy) return;
+            if (!self && !includeInactive && !g.activeInHierarchy) return;
             list.AddRange(g.GetComponents<T>());
-            foreach (Transform child in g.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
+            foreach (Transform child in g.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list, false);
         }
         public T GetComponentInParent<T>()
         {
