@@ -53,3 +53,158 @@ public class MenuTests
         Assert.False(ui.transform.Find("Decription/Difficult/right").gameObject.activeSelf);
     }
 }
+
+public class MenuFlowTests
+{
+    [Fact]
+    public void WinUnlocksNextZoneWithItsStars()
+    {
+        World.Reset();
+        World.Menu();
+        World.Prefabs();
+        GameObject end = Object.Instantiate(LoadResources.endUI);
+        EndGameFor(end).setArrayWin(new[] { 1, 1, 1, 0 }, new[] { "a", "b", "c", "d" });
+        Assert.Equal(1, Rms.loadRMSInt("jumToNextLevel"));
+        Assert.Equal(1, Rms.loadRMSInt("m2"));
+        Assert.Equal(-1, Rms.loadRMSInt("m3"));
+        World.Reset(keepSave: true);
+        MainUI ui = World.Menu();
+        World.Frames(60 * 5);
+        Assert.Equal(1, Rms.loadRMSInt("lockMap0-1"));
+        Assert.False(MainUI.lockMap[0][1]);
+        Assert.Equal(3, Rms.loadRMSInt("star0-0-0"));
+        Assert.Equal(3, MainUI.getTotalStar());
+        Assert.Equal(-1, Rms.loadRMSInt("jumToNextLevel"));
+        Assert.Equal(1, MainUI.currLevel);
+    }
+
+    static EndGame EndGameFor(GameObject end) => end.GetComponent<EndGame>();
+
+    [Fact]
+    public void PlayingAZoneLoadsItsLevelUnlessLocked()
+    {
+        World.Reset();
+        MainUI ui = World.Menu();
+        ui.levelUp();
+        ui.playerGame();
+        Assert.True(GameObject.Find("Sound").transform.GetChild(50).GetComponent<AudioSource>().isPlaying);
+        ui.levelDown();
+        ui.difficultUp();
+        string loaded = null;
+        SceneManager.sceneLoaded += (s, m) => loaded = s.name;
+        ui.playerGame();
+        World.Frames(60 * 4);
+        Assert.Equal("level1", loaded);
+        Assert.Equal(1, Main.level);
+        Assert.Equal(1, Main.difficult);
+    }
+
+    [Fact]
+    public void MenuTutorialWalksThroughItsHintsAndCanBeSkipped()
+    {
+        World.Reset();
+        MainUI.isTutorial = true;
+        MainUI ui = World.Menu();
+        Text hint = GameObject.Find("Dialog(Clone)").GetComponentInChildren<Text>();
+        World.Frames(60 * 4);
+        Assert.Equal(AllText.tut2[0], hint.text);
+        World.Frames(60 * 5);
+        Assert.Equal(AllText.tut2[1], hint.text);
+        ui.levelUp();
+        World.Frames(60 * 4);
+        Assert.Equal(AllText.tut2[2], hint.text);
+        GameObject skip = new GameObject("Skip");
+        skip.AddComponent<ButtonEvent>().skipTutorial();
+        Assert.False(MainUI.isTutorial);
+        Assert.Equal(1, Rms.loadRMSInt("tutorial"));
+    }
+
+    [Fact]
+    public void MenuScreensOpenAndGoBack()
+    {
+        World.Reset();
+        MainUI ui = World.Menu();
+        ui.goToChar();
+        World.Frames(60);
+        Assert.True(MainUI.charactor.activeSelf);
+        Assert.False(MainUI.main.activeSelf);
+        MainUI.charactor.transform.Find("Back").GetComponent<ButtonEvent>().backToMain();
+        World.Frames(60);
+        Assert.True(MainUI.main.activeSelf);
+        Assert.False(MainUI.charactor.activeSelf);
+        ui.goToShop();
+        World.Frames(60);
+        Assert.True(MainUI.shop.activeSelf);
+        ui.gotToSetting();
+        Assert.True(MainUI.setting.activeSelf);
+        ui.gotoTop();
+        World.Frames(60 * 2);
+        Assert.False(MainUI.top.activeSelf);
+        Assert.Equal(AllText.loginGameCenter, GameObject.Find("Dialog(Clone)").GetComponentInChildren<Text>().text);
+    }
+}
+
+public class UpgradeAndShopTests
+{
+    static bool Played(int sound) => GameObject.Find("Sound").transform.GetChild(sound).GetComponent<AudioSource>().isPlaying;
+
+    static Upgrade OpenUpgrade(int money)
+    {
+        World.Reset();
+        MainUI ui = World.Menu();
+        Upgrade.setMoney(money);
+        ui.goToChar();
+        World.Frames(60);
+        return MainUI.charactor.GetComponent<Upgrade>();
+    }
+
+    [Fact]
+    public void UpgradeScreenUpgradesGunsItemsAndHp()
+    {
+        Upgrade up = OpenUpgrade(1000);
+        ButtonEvent buttons = up.transform.Find("Buttons").GetComponent<ButtonEvent>();
+        up.transform.Find("List/1").GetComponent<ButtonEvent>().selectGunUpdate();
+        Assert.Equal(1, up.gun.getID());
+        Assert.True(Played(50));
+        up.transform.Find("List/0").GetComponent<ButtonEvent>().selectGunUpdate();
+        Assert.Equal(0, up.gun.getID());
+        buttons.nextGunLevel();
+        Assert.Equal(900, Upgrade.getMoney());
+        World.Frames(1);
+        Assert.Contains("0:20", up.transform.Find("Info").GetComponentInChildren<Text>().text);
+        World.Frames(60 * 21);
+        Assert.Equal(1, Gun.getGun(0).getLevel());
+        Assert.Equal(1, Rms.loadRMSInt("gunLevel0"));
+        buttons.setTabItem();
+        Assert.Equal(1, up.getType());
+        buttons.buyItem();
+        Assert.Equal(1, Item.getItem(0).getNum());
+        Assert.Equal(800, Upgrade.getMoney());
+        buttons.nextHpLevel();
+        Assert.Equal(500, Upgrade.getMoney());
+        World.Frames(60 * 61);
+        Assert.Equal(1, Player.getLevel());
+        Assert.True(Upgrade.getCharHpRefresh());
+        buttons.showReward();
+        Assert.Equal(AllText.internet, up.transform.Find("Hint").GetComponentInChildren<Text>().text);
+    }
+
+    [Fact]
+    public void ShopPurchasesAnswerUnpaid()
+    {
+        World.Reset();
+        MainUI ui = World.Menu();
+        ui.goToShop();
+        World.Frames(60);
+        MainUI.shop.transform.Find("Items/0/Buy").GetComponent<ButtonEvent>().buy();
+        MainUI.shop.transform.Find("Items/2/Buy").GetComponent<ButtonEvent>().buy();
+        MainUI.shop.transform.Find("Items/1/Buy").GetComponent<ButtonEvent>().restorePurchase();
+        Assert.False(InApp.alreadyX2Money || InApp.alreadyX2Time || InApp.alreadyRemoveAds);
+        Assert.Equal(-1, Rms.loadRMSInt("shoot_x2money"));
+        Assert.Equal(AllText.internet, MainUI.shop.transform.Find("Hint").GetComponentInChildren<Text>().text);
+        BillingService.SetPaid("shoot_ads");
+        MainUI.shop.transform.Find("Items/2/Buy").GetComponent<ButtonEvent>().buy();
+        Assert.True(InApp.alreadyRemoveAds);
+        Assert.Equal(1, Rms.loadRMSInt("shoot_ads"));
+    }
+}

@@ -14,7 +14,7 @@ static class World
     static GameObject assets;
 
     /// <summary>An empty scene, a fresh save folder and the game's statics back at their start.</summary>
-    public static void Reset()
+    public static void Reset(bool keepSave = false)
     {
         SceneManager.LoadScene("test");
         foreach (string name in new[] { "Fader", "Assets" })
@@ -24,7 +24,7 @@ static class World
         }
         if (assets != null) UnityEngine.Object.Destroy(assets);
         Frames(1);
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        if (!keepSave) Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Time.timeScale = 1;
         Resources.assets.Clear();
         Main.isTutorial = Main.isStartDemo = MainUI.isTutorial = MainUI.jumToNextLevel = MainUI.jumToNextPage = false;
@@ -334,7 +334,7 @@ static class World
         main.AddComponent<GraphicRaycaster>();
         main.AddComponent<SoundMn>();
         MainUI ui = main.AddComponent<MainUI>();
-        Frames(1);
+        Frames(62);
         return ui;
     }
 }
