@@ -183,6 +183,9 @@ public class Upgrade : MonoBehaviour {
 	}
 
 	void Update() {
+		// The menu, which counts the waits down, is hidden while this screen shows.
+		Gun.UpdateAll();
+		updateHpTimeUpgrade();
 		refresh();
 		// Menu tutorial: once an upgrade is waiting, the hints about waiting, the Time button and the
 		// item tab follow every four seconds.
