@@ -52,7 +52,7 @@ static class World
             if (next == null)
             {
                 next = new GameObject(part).transform;
-                next.SetParent(t);
+                next.SetParent(t, false);
             }
             t = next;
         }
@@ -120,6 +120,7 @@ static class World
         for (int i = 0; i < 14; i++) LoadResources.explode[i] = explode;
         GameObject effect = Particle("Effect");
         LoadResources.appears = new[] { effect, effect, effect, effect, effect };
+        Resources.assets["prefabs/glow"] = effect;
         LoadResources.glow = LoadResources.seekerFlare = LoadResources.LightningStrike = effect;
         LoadResources.crack = LoadResources.crack2 = LoadResources.cactusDrill = effect;
         LoadResources.dustBoss = LoadResources.rockDrill2 = LoadResources.ShatteredGround = effect;
@@ -208,6 +209,12 @@ static class World
         Make("Pos", ground).transform.position = new Vector3(0, 20, 0);
         for (int i = 0; i < 5; i++) Make("Portal/" + i, ground).transform.position = new Vector3(-12 + 6 * i, 20, 12);
         Make("Level/Capsule/collider");
+        GameObject boss = Make("Boss");
+        boss.transform.position = new Vector3(15, 20.1f, 15);
+        boss.layer = 10;
+        Make("body", boss);
+        boss.AddComponent<BoxCollider>();
+        boss.AddComponent<Enemy>();
         Add<MeshRenderer>("Level/Capsule/bg/cloud/0");
         GameObject canvas = Make("Game/Canvas");
         for (int i = 0; i < 4; i++) Add<Image>("Mission/" + i, canvas);
