@@ -92,10 +92,11 @@ namespace UnityEngine
             Collect(this, includeInactive, list);
             return list.ToArray();
         }
-        // The object asked is searched whatever its active state; its children only while active.
+        // The object asked is searched whatever its active state, and below it every child that is
+        // active itself (a switched-off parent above the object asked does not hide them).
         static void Collect<T>(GameObject g, bool includeInactive, List<T> list, bool self = true)
         {
-            if (!self && !includeInactive && !g.activeInHierarchy) return;
+            if (!self && !includeInactive && !g.activeSelf) return;
             list.AddRange(g.GetComponents<T>());
             foreach (Transform child in g.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list, false);
         }

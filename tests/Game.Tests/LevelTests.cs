@@ -174,3 +174,153 @@ public class LevelPlayTests
         Assert.True(Mission.bossHasDie());
     }
 }
+
+public class EndOfLevelTests
+{
+    [Fact]
+    public void ShipReturnWinsWithRewardAndUnlocksAGun()
+    {
+        World.Reset();
+        World.Menu();
+        MainUI.currLevel = 2;
+        World.Reset(keepSave: true);
+        Main main = World.Level(24);
+        Item.getItem(2).setVlue(1e7f);
+        Main.p.openShield();
+        Main.addMoneyOnMap(50);
+        LevelTests.Hold(Main.joyStickShoot, 0, -100);
+        World.Frames(20 * 140, 0.05f);
+        Assert.Equal(4, Main.shipAction);
+        World.Frames(20 * 7, 0.05f);
+        EndGame end = main.end.GetComponent<EndGame>();
+        Assert.True(end.isWin);
+        Assert.Equal(2, Rms.loadRMSInt("gunUnlock"));
+        Assert.Equal(1, Rms.loadRMSInt("gunUnlockNew1"));
+        int[] status = Mission.missionStatusArray();
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { status[0], status[1], status[2] });
+        Assert.True(Upgrade.getMoney() >= 150);
+        World.Frames(20 * 5, 0.05f);
+        Assert.Equal("UNLOCK SHOTGUN", main.end.transform.Find("Complete/Star/bone/StarAll/4").GetComponentInChildren<Text>().text);
+    }
+
+    [Fact]
+    public void DeathShowsTheEndScreenLost()
+    {
+        World.Reset();
+        Main main = World.Level(1);
+        Main.addMoneyOnMap(30);
+        Main.p.hitHp(60, Vector3.zero, Quaternion.identity);
+        Assert.Equal(0.4f, Main.imgHp.fillAmount, 2);
+        Assert.Equal(0, Mission.missionStatusArray()[3]);
+        Main.p.hitHp(60, Vector3.zero, Quaternion.identity);
+        World.Frames(60);
+        Assert.True(main.end.activeSelf);
+        Assert.False(main.end.GetComponent<EndGame>().isWin);
+        Assert.True(main.end.transform.Find("Lose").gameObject.activeSelf);
+        Assert.Equal("30", main.end.transform.Find("Score").GetComponentInChildren<Text>().text);
+        Main.getInstance().useItem(1);
+        Assert.Equal(0, Main.p.getHp());
+    }
+}
+
+public class LevelFlowTests
+{
+    static string Hint() => GameObject.Find("Dialog(Clone)").GetComponentInChildren<Text>(true).text;
+
+    [Fact]
+    public void LevelTutorialLeadsThroughItsSteps()
+    {
+        World.Reset();
+        Main.isTutorial = true;
+        Main main = World.Level(0, withShip: true);
+        Assert.Equal(30, Gun.getGun(0).getLevel());
+        Assert.Equal(Vector3.zero, Main.joyStickMove.transform.localScale);
+        World.Frames(60 * 40);
+        Assert.False(Main.startShip);
+        World.Frames(60 * 5);
+        Assert.Equal(AllText.tut1[0], Hint());
+        LevelTests.Hold(Main.joyStickMove, 100, 0);
+        World.Frames(60 * 7);
+        Assert.Equal(AllText.tut1[1], Hint());
+        Assert.True(Main.joyStickShoot.gameObject.activeSelf);
+        main.StartCoroutine(main.backToMain());
+        World.Frames(60 * 7);
+        Assert.False(Main.isTutorial);
+        Assert.True(MainUI.isTutorial);
+        Assert.Equal(-1, Rms.loadRMSInt("gunLevel0"));
+    }
+
+    [Fact]
+    public void PauseResumeRestartAndHome()
+    {
+        World.Reset();
+        Main main = World.Level(1);
+        ButtonEvent buttons = GameObject.Find("Game/Canvas/Pause").AddComponent<ButtonEvent>();
+        buttons.gameObject.AddComponent<Button>();
+        buttons.pauseGame();
+        Assert.Equal(0.01f, Time.timeScale);
+        Assert.True(main.isPause);
+        Assert.NotNull(GameObject.Find("pause"));
+        buttons.resumeGame();
+        World.Frames(1);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(GameObject.Find("pause"));
+        string loaded = null;
+        SceneManager.sceneLoaded += (s, m) => loaded = s.name;
+        buttons.resetGame();
+        World.Frames(60 * 2);
+        Assert.Equal("level1", loaded);
+        Assert.False(Main.isInitShip);
+        World.Reset();
+        World.Level(1);
+        buttons = GameObject.Find("Game/Canvas/Pause").AddComponent<ButtonEvent>();
+        buttons.gameObject.AddComponent<Button>();
+        buttons.home();
+        World.Frames(60 * 2);
+        Assert.Equal("main", loaded);
+    }
+
+    [Fact]
+    public void WeaponPanelSwitchesGunsAndFillsTheReload()
+    {
+        World.Reset();
+        World.Level(1);
+        Transform list = GameObject.Find("Game/Canvas/MainGun/ListGun").transform;
+        ButtonEvent shotgun = list.GetChild(1).gameObject.AddComponent<ButtonEvent>();
+        shotgun.gameObject.AddComponent<Image>();
+        list.GetChild(1).Find("lock").gameObject.SetActive(true);
+        shotgun.gun2();
+        Assert.Equal(0, Main.myGun);
+        list.GetChild(1).Find("lock").gameObject.SetActive(false);
+        shotgun.gun2();
+        Assert.Equal(1, Main.myGun);
+        LevelTests.Hold(Main.joyStickShoot, 0, 100);
+        World.Frames(3);
+        Image fill = shotgun.GetComponent<Image>();
+        Assert.True(fill.fillAmount < 0.2f);
+        Assert.True(LevelTests.Active(Main.p.getPool().getBulletParent(Bullet.SHOTGUN_ME)) >= 5);
+        LevelTests.Release(Main.joyStickShoot);
+        World.Frames(60);
+        Assert.Equal(1f, fill.fillAmount);
+    }
+
+    [Fact]
+    public void TimeBombSlowsTimeAndIdleSticksReleaseIt()
+    {
+        World.Reset();
+        Main main = World.Level(1);
+        World.Frames(60 * 6);
+        Assert.Equal(0.05f, Time.timeScale);
+        LevelTests.Hold(Main.joyStickMove, 100, 0);
+        World.Frames(2);
+        Assert.Equal(1f, Time.timeScale);
+        Item.getItem(3).setNum(1);
+        main.useItem(3);
+        Assert.Equal(0, Item.getItem(3).getNum());
+        World.Frames(60 * 5);
+        Assert.True(Time.timeScale < 0.3f);
+        Assert.Equal(1 / Time.timeScale, Main.scale(), 3);
+        World.Frames(60 * 5);
+        Assert.Equal(1f, Time.timeScale);
+    }
+}

@@ -30,6 +30,7 @@ static class World
         Main.isTutorial = Main.isStartDemo = MainUI.isTutorial = MainUI.jumToNextLevel = MainUI.jumToNextPage = false;
         Main.level = Main.difficult = 0;
         Main.p = null;
+        MainUI.missionComplete = null;
         Main.timeBack = 0;
         assets = new GameObject("Assets");
         assets.SetActive(false);
