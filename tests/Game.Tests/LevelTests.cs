@@ -324,3 +324,20 @@ public class LevelFlowTests
         Assert.Equal(1f, Time.timeScale);
     }
 }
+
+public class AllLevelsTests
+{
+    [Fact]
+    public void EveryLevelStartsAndRunsItsWaves()
+    {
+        for (int level = 0; level < 30; level++)
+        {
+            World.Reset();
+            Main main = World.Level(level);
+            Assert.NotEmpty(Main.pool.vEnemyPooling);
+            LevelTests.Hold(Main.joyStickShoot, 0, -100);
+            World.Frames(20 * 20, 0.05f);
+            Assert.True(main.getTotalTime() >= 19, "level " + level);
+        }
+    }
+}

@@ -81,7 +81,8 @@ static class World
     public static GameObject BulletPrefab(string name)
     {
         GameObject g = Prefab(name);
-        Make("child/model", g);
+        Make("child/model", g).AddComponent<BoxCollider>();
+        g.transform.Find("child/model").gameObject.AddComponent<ParticleSystem>();
         g.AddComponent<BoxCollider>();
         g.AddComponent<AudioSource>();
         g.AddComponent<LineRenderer>();
@@ -208,7 +209,17 @@ static class World
         ground.layer = 8;
         ground.AddComponent<BoxCollider>().size = new Vector3(40, 40, 40);
         Make("Pos", ground).transform.position = new Vector3(0, 20, 0);
-        for (int i = 0; i < 5; i++) Make("Portal/" + i, ground).transform.position = new Vector3(-12 + 6 * i, 20, 12);
+        for (int i = 0; i < 18; i++) Make("Portal/" + i, ground).transform.position = new Vector3(-17 + 2 * i, 20, 12);
+        for (int i = 0; i < 8; i++) Make("Pos/" + i, ground).transform.position = new Vector3(-14 + 4 * i, 20, 8);
+        // The marks other levels spawn from: four rows of eight, each with four points.
+        for (int r = 0; r < 4; r++)
+            for (int i = 0; i < 8; i++)
+                for (int k = 0; k < 4; k++)
+                    Make("Pos" + r + "/" + i + "/" + k, ground).transform.position = new Vector3(-14 + 4 * i, 20, -12 + 3 * r + k);
+        foreach (string name in new[] { "Portal2", "PosPlant", "EPos" })
+            for (int i = 0; i < 2; i++) Make(name + "/" + i, ground).transform.position = new Vector3(-8 + 16 * i, 20, -6);
+        foreach (Transform e in ground.transform.Find("EPos")) e.gameObject.AddComponent<BoxCollider>();
+        Make("Hold", ground);
         Make("Level/Capsule/collider");
         GameObject boss = Make("Boss");
         boss.transform.position = new Vector3(15, 20.1f, 15);
@@ -216,6 +227,16 @@ static class World
         Make("body", boss);
         boss.AddComponent<BoxCollider>();
         boss.AddComponent<Enemy>();
+        GameObject boss2 = Make("Boss2/boss");
+        boss2.transform.position = new Vector3(-15, 20.1f, 15);
+        Make("body", boss2);
+        boss2.AddComponent<Enemy>();
+        Resources.assets["prefabs/Storm"] = BulletPrefab("Storm");
+        GameObject boss3 = Prefab("Boss3");
+        Make("body/hand", boss3).AddComponent<Bullet>().child = Make("body/hand/stone", boss3).transform;
+        Make("body/hand/stone/model", boss3);
+        boss3.AddComponent<Enemy>();
+        Resources.assets["prefabs/Monster/Boss3"] = boss3;
         Add<MeshRenderer>("Level/Capsule/bg/cloud/0");
         GameObject canvas = Make("Game/Canvas");
         for (int i = 0; i < 4; i++) Add<Image>("Mission/" + i, canvas);
