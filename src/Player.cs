@@ -137,7 +137,7 @@ public class Player : NormalWalker {
 		if (hp <= 0 || haveShield()) return;
 		hp = Mathf.Max(0, hp - damage);
 		Main.imgHp.fillAmount = (float)hp / getMaxHp();
-		Main.bloodFlash.flash();
+		Main.bloodFlash.splash();
 		Mission.hitPlayer();
 		if (hp == 0) {
 			body.gameObject.SetActive(false);

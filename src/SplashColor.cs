@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The full-screen flash when the time bomb goes off: its image shows at once and fades out.
+/// A full-screen flash, such as when the time bomb goes off: its image shows at once and fades out.
 /// </summary>
 public class SplashColor : MonoBehaviour {
 

@@ -113,6 +113,12 @@ public class MenuFlowTests
         ui.levelUp();
         World.Frames(60 * 4);
         Assert.Equal(AllText.tut2[2], hint.text);
+        ui.goToChar();
+        World.Frames(60);
+        Transform upgradeHint = MainUI.charactor.transform.Find("Hint");
+        Assert.Equal(AllText.tut2[5], upgradeHint.GetComponentInChildren<Text>().text);
+        MainUI.charactor.transform.Find("List/0").GetComponent<ButtonEvent>().selectGunUpdate();
+        Assert.Equal(AllText.tut2[6], upgradeHint.GetComponentInChildren<Text>().text);
         GameObject skip = new GameObject("Skip");
         skip.AddComponent<ButtonEvent>().skipTutorial();
         Assert.False(MainUI.isTutorial);
@@ -123,7 +129,9 @@ public class MenuFlowTests
     public void MenuScreensOpenAndGoBack()
     {
         World.Reset();
+        ButtonEvent.deadCount = 3;
         MainUI ui = World.Menu();
+        Assert.NotNull(GameObject.Find("Admob"));
         ui.goToChar();
         World.Frames(60);
         Assert.True(MainUI.charactor.activeSelf);
@@ -141,6 +149,9 @@ public class MenuFlowTests
         World.Frames(60 * 2);
         Assert.False(MainUI.top.activeSelf);
         Assert.Equal(AllText.loginGameCenter, GameObject.Find("Dialog(Clone)").GetComponentInChildren<Text>().text);
+        World.Frames(60 * 14);
+        Assert.Null(GameObject.Find("Admob"));
+        Assert.Equal(0, ButtonEvent.deadCount);
     }
 }
 
