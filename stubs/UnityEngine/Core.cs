@@ -36,8 +36,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             if (original is GameObject g) return GameObject.Clone(g) as T;
-            if (original is Component c) return GameObject.Clone(c.gameObject).GetComponent(c.GetType()) as T;
-            throw new ArgumentException("Instantiate takes a GameObject or a Component");
+            throw new ArgumentException("The object to instantiate is null or not a GameObject");
         }
     }
 
@@ -79,7 +78,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
@@ -195,7 +193,6 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type t) => gameObject.GetComponent(t);
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
@@ -253,10 +250,6 @@ namespace UnityEngine
             Engine.Advance(co);
             return co;
         }
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Engine.coroutines) if (co.owner == (object)this) co.done = true;
-        }
     }
 
     public static class Time
@@ -264,7 +257,6 @@ namespace UnityEngine
         public static float deltaTime;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static float time;
         public static float unscaledDeltaTime;
     }
 
@@ -280,7 +272,6 @@ namespace UnityEngine
         {
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
-            Time.time += Time.deltaTime;
             RunStarts();
             Broadcast("FixedUpdate");
             RunStarts();

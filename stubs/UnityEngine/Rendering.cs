@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
     public class AudioClip : Object { }
 
@@ -16,7 +15,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public Color GetColor(string property) => colors.TryGetValue(property, out Color c) ? c : Color.white;
         public void SetColor(string property, Color c) => colors[property] = c;
-        public Texture GetTexture(string property) => textures.TryGetValue(property, out Texture t) ? t : null;
         public void SetTexture(string property, Texture t) => textures[property] = t;
     }
 

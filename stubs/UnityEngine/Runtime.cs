@@ -35,7 +35,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor, WindowsPlayer, LinuxPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { WindowsEditor, WindowsPlayer, LinuxPlayer, Android }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
@@ -75,7 +75,6 @@ namespace UnityEngine
                 return values;
             }
         }
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue) =>
             Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
         public static string GetString(string key, string defaultValue) =>
@@ -99,8 +98,6 @@ namespace UnityEngine
             blank.name = path;
             return blank;
         }
-        public static Object Load(string path) => Load(path, typeof(GameObject));
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
     }
 
     public static class Debug
@@ -158,7 +155,7 @@ namespace UnityEngine
                     if (!box.enabled || !HitBox(box, ray, out float dist, out Vector3 normal) || dist > maxDistance) continue;
                     if (found && dist >= hitInfo.distance) continue;
                     found = true;
-                    hitInfo = new RaycastHit { distance = dist, point = ray.origin + ray.direction * dist, normal = normal, transform = g.transform, collider = box };
+                    hitInfo = new RaycastHit { distance = dist, point = ray.origin + ray.direction * dist, normal = normal, transform = g.transform };
                 }
             }
             return found;

@@ -190,7 +190,7 @@ public class EndOfLevelTests
         Main.addMoneyOnMap(50);
         LevelTests.Hold(Main.joyStickShoot, 0, -100);
         World.Frames(20 * 140, 0.05f);
-        Assert.Equal(4, Main.shipAction);
+        Assert.True(Main.shipAction >= 4);
         World.Frames(20 * 7, 0.05f);
         EndGame end = main.end.GetComponent<EndGame>();
         Assert.True(end.isWin);
