@@ -14,7 +14,8 @@ public class Data {
 	}
 
 	/// <summary>
-	/// Restores the progress from the game service, records it as loaded, and lets LoadSave go on.
+	/// Records the game as loaded and lets LoadSave go on; the sign-in stand-in never signs in, so
+	/// there is no cloud progress to restore.
 	/// </summary>
 	public void loadSaveData() {
 		Rms.saveRMSInt("LoadGame", 1);

@@ -4758,7 +4758,6 @@ public class Main : MonoBehaviour {
                     if (timeShip > 5f)
                     {
                         endGame();
-                        startShip = false;
                     }
                     if(timeShip > 15)
                     {

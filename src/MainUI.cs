@@ -1682,15 +1682,14 @@ public class MainUI : MonoBehaviour
 
     public void playerGame()
     {
-        isStopMusic = true;
-
-        // Pressing play on a locked zone only plays a refusal sound; the music fade set just above
-        // still goes on.
+        // Pressing play on a locked zone only plays a refusal sound.
         if (lockMap[currPage][currLevel])
         {
             sound.PlaySound(50);
             return;
         }
+
+        isStopMusic = true;
 
         
 

@@ -201,6 +201,10 @@ public class EndOfLevelTests
         Assert.True(Upgrade.getMoney() >= 150);
         World.Frames(20 * 5, 0.05f);
         Assert.Equal("UNLOCK SHOTGUN", main.end.transform.Find("Complete/Star/bone/StarAll/4").GetComponentInChildren<Text>().text);
+        float clock = main.getTotalTime();
+        World.Frames(20 * 60, 0.05f);
+        Assert.True(Main.shipAction >= 4);
+        Assert.Equal(clock, main.getTotalTime());
     }
 
     [Fact]

@@ -88,6 +88,8 @@ public class MenuFlowTests
         ui.levelUp();
         ui.playerGame();
         Assert.True(GameObject.Find("Sound").transform.GetChild(50).GetComponent<AudioSource>().isPlaying);
+        World.Frames(30);
+        Assert.Equal(1f, Camera.main.GetComponent<AudioSource>().volume);
         ui.levelDown();
         ui.difficultUp();
         string loaded = null;
