@@ -17,7 +17,6 @@ public class Gun {
 
 	int id;
 	int level;
-	float wait = 0;
 
 	public bool isRefresh = false;
 	public bool isUnlock = false;
@@ -31,7 +30,6 @@ public class Gun {
 		for (int i = 0; i < names.Length; i++) {
 			Gun g = new Gun(i);
 			g.level = Mathf.Max(0, Rms.loadRMSInt("gunLevel" + i));
-			g.wait = Mathf.Max(0, Rms.loadRMSInt("gunWait" + i));
 			guns.Add(g);
 		}
 	}
@@ -40,21 +38,15 @@ public class Gun {
 		return guns[id];
 	}
 
-	/// <summary>Counts down the guns' and items' upgrade waits; a finished wait raises the gun one
+	/// <summary>Checks the guns' and items' upgrade waits; a finished wait raises the gun one
 	/// level.</summary>
 	public static void UpdateAll() {
 		Item.UpdateAll();
 		if (guns == null) return;
 		foreach (Gun g in guns) {
-			if (g.wait <= 0) continue;
-			int before = (int)g.wait;
-			g.wait -= Time.unscaledDeltaTime;
-			if (g.wait <= 0) {
-				g.wait = 0;
-				g.nextLevel();
-				g.isRefresh = true;
-			}
-			if ((int)g.wait != before) Rms.saveRMSInt("gunWait" + g.id, Mathf.CeilToInt(g.wait));
+			if (!Lib.endWait("gunEnd" + g.id)) continue;
+			g.nextLevel();
+			g.isRefresh = true;
 		}
 	}
 
@@ -65,7 +57,7 @@ public class Gun {
 	public float getRate() { return rates[id] * (1 - 0.01f * level); }
 	public int getDamage() { return (int)(damages[id] * (1 + 0.1f * level)); }
 	public int getPrice() { return 100 * (level + 1) * (id + 1); }
-	public float getWait() { return wait; }
+	public float getWait() { return Lib.getWait("gunEnd" + id); }
 
 	/// <summary>Seconds the next upgrade takes, halved with the x2 time purchase.</summary>
 	public int getWaitTime() {
@@ -86,13 +78,12 @@ public class Gun {
 	/// <summary>Pays the upgrade and starts its wait; refused with the error sound without the money
 	/// or while a wait is running.</summary>
 	public void setWaitToNextLevel() {
-		if (wait > 0 || Upgrade.getMoney() < getPrice()) {
+		if (getWait() > 0 || Upgrade.getMoney() < getPrice()) {
 			MainUI.sound.PlaySound(50);
 			return;
 		}
 		Upgrade.addMoney(-getPrice());
-		wait = getWaitTime();
-		Rms.saveRMSInt("gunWait" + id, (int)wait);
+		Lib.startWait("gunEnd" + id, getWaitTime());
 	}
 }
 

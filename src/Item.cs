@@ -20,7 +20,6 @@ public class Item {
 	int num;
 	float value;
 	bool isLock;
-	float wait = 0;
 
 	Item(int id) {
 		this.id = id;
@@ -42,7 +41,6 @@ public class Item {
 	public void init() {
 		level = Mathf.Max(0, Rms.loadRMSInt("itemLevel" + id));
 		num = Mathf.Max(0, Rms.loadRMSInt("itemNum" + id));
-		wait = Mathf.Max(0, Rms.loadRMSInt("itemWait" + id));
 		// The time bomb starts locked; Main unlocks it outside the tutorial.
 		isLock = id == 3 && Rms.loadRMSInt("itemUnlock" + id) != 1;
 		value = values[id] + valuesPerLevel[id] * level;
@@ -58,7 +56,7 @@ public class Item {
 	public float getCoolDown() { return 10 - 0.5f * level; }
 	public int getPrice() { return prices[id]; }
 	public int getUpgradePrice() { return 200 * (level + 1) * (id + 1); }
-	public float getWait() { return wait; }
+	public float getWait() { return Lib.getWait("itemEnd" + id); }
 
 	public void unlock() {
 		isLock = false;
@@ -90,27 +88,19 @@ public class Item {
 	/// <summary>Pays the upgrade and starts its wait; refused with the error sound without the money
 	/// or while a wait is running.</summary>
 	public void setWaitToNextLevel() {
-		if (wait > 0 || Upgrade.getMoney() < getUpgradePrice()) {
+		if (getWait() > 0 || Upgrade.getMoney() < getUpgradePrice()) {
 			MainUI.sound.PlaySound(50);
 			return;
 		}
 		Upgrade.addMoney(-getUpgradePrice());
-		wait = getWaitTime();
-		Rms.saveRMSInt("itemWait" + id, (int)wait);
+		Lib.startWait("itemEnd" + id, getWaitTime());
 	}
 
-	/// <summary>Counts down the upgrade waits; a finished wait raises the item one level.</summary>
+	/// <summary>Checks the upgrade waits; a finished wait raises the item one level.</summary>
 	public static void UpdateAll() {
 		if (items == null) return;
 		foreach (Item it in items) {
-			if (it.wait <= 0) continue;
-			int before = (int)it.wait;
-			it.wait -= Time.unscaledDeltaTime;
-			if (it.wait <= 0) {
-				it.wait = 0;
-				it.setItem(Mathf.Min(it.level + 1, maxLevel));
-			}
-			if ((int)it.wait != before) Rms.saveRMSInt("itemWait" + it.id, Mathf.CeilToInt(it.wait));
+			if (Lib.endWait("itemEnd" + it.id)) it.setItem(Mathf.Min(it.level + 1, maxLevel));
 		}
 	}
 }

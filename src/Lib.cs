@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Small helpers shared by the scripts: prefabs, particles and the clock text.
+/// Small helpers shared by the scripts: prefabs, particles, the clock text and the upgrade waits.
 /// </summary>
 public class Lib {
 
@@ -29,6 +29,26 @@ public class Lib {
 	/// <summary>Seconds as m:ss, e.g. 75 gives "1:15".</summary>
 	public static string getTime(int seconds) {
 		return seconds / 60 + ":" + (seconds % 60).ToString("00");
+	}
+
+	/// <summary>Starts a wait of the given seconds, saved under key as the clock time it ends at, so it
+	/// runs on whatever screen shows and between starts.</summary>
+	public static void startWait(string key, int seconds) {
+		Rms.saveRMSString(key, System.DateTime.UtcNow.AddSeconds(seconds).Ticks + string.Empty);
+	}
+
+	/// <summary>Seconds left of the wait saved under key; 0 when none runs or it is over.</summary>
+	public static float getWait(string key) {
+		string end = Rms.loadRMSString(key);
+		if (string.IsNullOrEmpty(end)) return 0;
+		return Mathf.Max(0, (float)new System.TimeSpan(long.Parse(end) - System.DateTime.UtcNow.Ticks).TotalSeconds);
+	}
+
+	/// <summary>True once, when the wait saved under key is over; the save then records it as ended.</summary>
+	public static bool endWait(string key) {
+		if (string.IsNullOrEmpty(Rms.loadRMSString(key)) || getWait(key) > 0) return false;
+		Rms.saveRMSString(key, string.Empty);
+		return true;
 	}
 
 	/// <summary>Scales the emitting object, so its particles come from a larger area.</summary>

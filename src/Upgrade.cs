@@ -15,9 +15,8 @@ public class Upgrade : MonoBehaviour {
 	const int maxHpLevel = 20;
 	const int reward = 500;
 
-	static float hpWait = -1;
 	static bool hpRefresh = false;
-	static float timeReward = 0;
+	static System.DateTime rewardEnd;
 
 	public Gun gun;
 	public Item item;
@@ -49,23 +48,16 @@ public class Upgrade : MonoBehaviour {
 		return 300 * (Player.getLevel() + 1);
 	}
 
-	/// <summary>Counts down the player HP upgrade's wait; when it is over the HP level goes up one.</summary>
+	/// <summary>Checks the player HP upgrade's wait; when it is over the HP level goes up one.</summary>
 	public static void updateHpTimeUpgrade() {
-		if (hpWait < 0) hpWait = Mathf.Max(0, Rms.loadRMSInt("hpWait"));
-		if (hpWait <= 0) return;
-		int before = (int)hpWait;
-		hpWait -= Time.unscaledDeltaTime;
-		if (hpWait <= 0) {
-			hpWait = 0;
-			Rms.saveRMSInt("hpLevel", Mathf.Min(Player.getLevel() + 1, maxHpLevel));
-			hpRefresh = true;
-		}
-		if ((int)hpWait != before) Rms.saveRMSInt("hpWait", Mathf.CeilToInt(hpWait));
+		if (!Lib.endWait("hpEnd")) return;
+		Rms.saveRMSInt("hpLevel", Mathf.Min(Player.getLevel() + 1, maxHpLevel));
+		hpRefresh = true;
 	}
 
-	/// <summary>Counts down the wait between two video rewards.</summary>
+	/// <summary>The wait between two video rewards is read against the clock when a video is asked
+	/// for, so nothing counts here.</summary>
 	public static void updateTimeReward() {
-		if (timeReward > 0) timeReward -= Time.unscaledDeltaTime;
 	}
 
 	public void init() {
@@ -145,26 +137,25 @@ public class Upgrade : MonoBehaviour {
 	}
 
 	public void showVideoReward() {
-		if (timeReward > 0) {
+		if (System.DateTime.UtcNow < rewardEnd) {
 			setHint(AllText.tryagain);
 		} else if (!AdService.ShowRewardedVideo()) {
 			setHint(AllText.internet);
 		} else {
 			addMoney(reward);
-			timeReward = 300;
+			rewardEnd = System.DateTime.UtcNow.AddSeconds(300);
 			setHint(AllText.receive + reward + " " + AllText.money);
 		}
 	}
 
 	public void setWaitToNextHpLevel() {
-		if (hpWait > 0 || getMoney() < getHpPrice()) {
+		if (Lib.getWait("hpEnd") > 0 || getMoney() < getHpPrice()) {
 			MainUI.sound.PlaySound(50);
 			return;
 		}
 		addMoney(-getHpPrice());
 		int t = 60 * (Player.getLevel() + 1);
-		hpWait = InApp.alreadyX2Time ? t / 2 : t;
-		Rms.saveRMSInt("hpWait", (int)hpWait);
+		Lib.startWait("hpEnd", InApp.alreadyX2Time ? t / 2 : t);
 	}
 
 	static string levelText(int level, int maxLevel, float wait, int price) {
@@ -179,11 +170,11 @@ public class Upgrade : MonoBehaviour {
 				+ levelText(item.getLevel(), item.getMaxLevel(), item.getWait(), item.getUpgradePrice());
 		transform.Find("Info").GetComponentInChildren<Text>().text = info;
 		transform.Find("Hp").GetComponentInChildren<Text>().text =
-			AllText.upgradeHp + "\n" + levelText(Player.getLevel(), maxHpLevel, hpWait, getHpPrice());
+			AllText.upgradeHp + "\n" + levelText(Player.getLevel(), maxHpLevel, Lib.getWait("hpEnd"), getHpPrice());
 	}
 
 	void Update() {
-		// The menu, which counts the waits down, is hidden while this screen shows.
+		// The menu, which raises the finished upgrades, is hidden while this screen shows.
 		Gun.UpdateAll();
 		updateHpTimeUpgrade();
 		refresh();

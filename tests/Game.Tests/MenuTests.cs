@@ -185,7 +185,8 @@ public class UpgradeAndShopTests
         Assert.Equal(900, Upgrade.getMoney());
         World.Frames(1);
         Assert.Contains("0:20", up.transform.Find("Info").GetComponentInChildren<Text>().text);
-        World.Frames(60 * 21);
+        Rms.saveRMSString("gunEnd0", "1");
+        World.Frames(1);
         Assert.Equal(1, Gun.getGun(0).getLevel());
         Assert.Equal(1, Rms.loadRMSInt("gunLevel0"));
         buttons.setTabItem();
@@ -195,7 +196,8 @@ public class UpgradeAndShopTests
         Assert.Equal(800, Upgrade.getMoney());
         buttons.nextHpLevel();
         Assert.Equal(500, Upgrade.getMoney());
-        World.Frames(60 * 61);
+        Rms.saveRMSString("hpEnd", "1");
+        World.Frames(1);
         Assert.Equal(1, Player.getLevel());
         Assert.True(Upgrade.getCharHpRefresh());
         buttons.showReward();

@@ -107,18 +107,28 @@ public class RuleTests
         Assert.True(GameObject.Find("Sound").transform.GetChild(50).GetComponent<AudioSource>().isPlaying);
         InApp.alreadyX2Time = true;
         laser.setWaitToNextLevel();
-        Assert.Equal(10f, laser.getWait());
+        Assert.Equal(10, Mathf.CeilToInt(laser.getWait()));
         laser.setWaitToNextLevel();
         Assert.Equal(299, Upgrade.getMoney());
         InApp.alreadyX2Time = false;
         Item grenade = Item.getItem(0);
         grenade.setWaitToNextLevel();
         Assert.Equal(99, Upgrade.getMoney());
-        Assert.Equal(30f, grenade.getWait());
-        for (int i = 0; i < 40 * 60; i++) Gun.UpdateAll();
+        Assert.Equal(30, Mathf.CeilToInt(grenade.getWait()));
+        // The waits are over once their saved end times lie in the past: each raises its level once,
+        // and a new start, reading the save, raises nothing again.
+        Rms.saveRMSString("gunEnd0", "1");
+        Rms.saveRMSString("itemEnd0", "1");
+        Gun.UpdateAll();
+        Gun.UpdateAll();
         Assert.Equal(1, laser.getLevel());
         Assert.Equal(1, grenade.getLevel());
         Assert.Equal(400f, grenade.getValue());
+        Gun.initGun();
+        Item.initItem();
+        Gun.UpdateAll();
+        Assert.Equal(1, Gun.getGun(0).getLevel());
+        Assert.Equal(1, Item.getItem(0).getLevel());
         laser.setGun(29);
         laser.nextLevel();
         laser.nextLevel();
