@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Every monster and boss, by type; bosses are types 4, 8, 11, 14, 17 and 21. After its delay it walks
 /// at the player (isFollow) or to its point, hurts the player on reaching it, fires when set to shoot
-/// and expires after its time to live. At 0 HP it explodes, drops a star and now and then an item,
-/// and goes back to its pool.
+/// (a boss always) and expires after its time to live. At 0 HP it explodes, drops a star and now and
+/// then an item, and goes back to its pool; a boss's death ends the waves.
 /// </summary>
 public class Enemy : NormalWalker {
 
@@ -32,7 +32,10 @@ public class Enemy : NormalWalker {
 	float timeShoot = 0;
 	float timeAttack = 0;
 	float timeFlash = 0;
+	float timeOut = 0;
 	int action = 0;
+	int shot = 0;
+	GameObject laser;
 	bool hasPosTo = false;
 	Vector3 posTo;
 	float lastScale = 1;
@@ -49,7 +52,7 @@ public class Enemy : NormalWalker {
 		maxHp = isBoss ? 5000 * (1 + Main.difficult) : (int)((100 + 50 * Main.difficult) * scale);
 		hp = maxHp;
 		damage = 10 + 5 * Main.difficult;
-		isFollow = !isBoss && System.Array.IndexOf(fixedTypes, t) < 0;
+		isFollow = System.Array.IndexOf(fixedTypes, t) < 0;
 		hasPosTo = false;
 		action = 0;
 		timeShoot = 2;
@@ -127,7 +130,10 @@ public class Enemy : NormalWalker {
 			int k = Random.Range(0, 4);
 			drop(RandomCreate.ITEM_BOMB + k, ItemDrop.BOMB + k);
 		}
-		if (isBoss) Mission.killBoss();
+		if (isBoss) {
+			Mission.killBoss();
+			Main.getInstance().setCurrMaxTime();
+		}
 		if (Main.inPlayerRange(gameObject)) Main.sound.PlaySound(3);
 		goBack();
 	}
@@ -176,7 +182,21 @@ public class Enemy : NormalWalker {
 			return;
 		}
 		if (Main.p == null) return;
-		if (isShoot) updateShoot();
+		// The rock monster waits where it is until Main wakes it (action 1); it then comes out
+		// (action 2), rolls its rocks at the player for five seconds and waits again (action 0).
+		if (type == 13) {
+			if (action == 1) {
+				action = 2;
+				timeOut = 5;
+				timeShoot = 0;
+			}
+			if (action != 2) return;
+			timeOut -= Time.deltaTime;
+			if (timeOut <= 0) action = 0;
+			updateShoot();
+			return;
+		}
+		if (isShoot || isBoss) updateShoot();
 		if (!isFollow && !hasPosTo) return;
 		Vector3 target = isFollow ? Main.p.transform.position : posTo;
 		Vector3 way = target - transform.position;
@@ -197,16 +217,49 @@ public class Enemy : NormalWalker {
 		updateChild();
 	}
 
-	/// <summary>Fires the bullet its level pools for it every three seconds while near the player:
-	/// type 1 plasma (11), type 2 tree (9), type 10 bomb (13), type 13 stone (16).</summary>
+	/// <summary>Fires what its level prepares for it every three seconds while near the player:
+	/// type 1 plasma (11), type 2 tree (9), type 10 bomb (13), type 13 stone (16); the bosses of
+	/// level 4 a ring of lightning beams, of level 6 a ring of plasma, of level 10 in turn its two
+	/// shots (14, 15) and its beam (12), of level 14 its rock and of level 25 dark smoke (22).</summary>
 	void updateShoot() {
 		timeShoot -= Time.deltaTime;
 		if (timeShoot > 0 || !Main.inPlayerRange(gameObject)) return;
 		timeShoot = 3;
-		int bulletType = type == 1 ? Bullet.BULLET_PLASMA : type == 2 ? Bullet.BULLET_TREE
-			: type == 10 ? Bullet.BOMB_THROW : type == 13 ? Bullet.ROCK_ROLL : -1;
+		switch (type) {
+		case 4:
+			RandomCreate.createSurround(transform, 15, 1, 8, 3, false, 5);
+			return;
+		case 8:
+			RandomCreate.createSurroundBullet(Bullet.BULLET_PLASMA, transform, 15, 8, 2, false, 2);
+			return;
+		case 11:
+			shot = (shot + 1) % 3;
+			if (shot != 0) {
+				fire(shot == 1 ? Bullet.LASERBOSS_BULLET1 : Bullet.LASERBOSS_BULLET2);
+				return;
+			}
+			// The beam keeps its place under the boss; the last one goes back to its pool.
+			if (laser != null) laser.transform.SetParent(Main.pool.getBulletParent(Bullet.LASER_MONSTER));
+			laser = fire(Bullet.LASER_MONSTER);
+			if (laser != null) laser.transform.SetParent(transform);
+			return;
+		case 14:
+			Bullet rock = Main.getInstance().bossBullet;
+			if (rock.gameObject.activeSelf) return;
+			rock.transform.position = transform.position + transform.up * 3;
+			rock.setTo(Main.p.transform.position);
+			rock.gameObject.SetActive(true);
+			rock.child.gameObject.SetActive(true);
+			return;
+		}
+		fire(type == 1 ? Bullet.BULLET_PLASMA : type == 2 ? Bullet.BULLET_TREE : type == 10 ? Bullet.BOMB_THROW
+			: type == 13 ? Bullet.ROCK_ROLL : type == 21 ? Bullet.DARK_SMOKE : -1);
+	}
+
+	/// <summary>A bullet of the type from its pool, aimed at the player and carrying this one's damage.</summary>
+	GameObject fire(int bulletType) {
 		GameObject b = bulletType == -1 ? null : Main.pool.getBulletPool(bulletType);
-		if (b == null) return;
+		if (b == null) return null;
 		b.transform.position = transform.position + transform.up;
 		b.transform.rotation = Quaternion.FromToRotation(transform.forward, Main.p.transform.position - transform.position) * transform.rotation;
 		Bullet bl = b.GetComponent<Bullet>();
@@ -214,6 +267,8 @@ public class Enemy : NormalWalker {
 		bl.setPlayerHit();
 		bl.setSpeed(20);
 		bl.setLife(3);
+		bl.damage = damage;
 		bl.setChild();
+		return b;
 	}
 }

@@ -1192,6 +1192,7 @@ public class Main : MonoBehaviour {
         Enemy b = GameObject.Find("Boss").GetComponent<Enemy>();
         b.setType(17);
         b.setTimeDelay(6f);
+        boss = b;
         pool.setEnemyPool(15, 150, LoadResources.enemy[8], 10);
         pool.setEffectPool(6, 4, LoadResources.crack2);
         imgBossHp.transform.parent.gameObject.SetActive(true);

@@ -65,7 +65,11 @@ public class Mission {
 	public static void useItem() { set(8, 0); }
 	public static void useLuudan() { set(9, 0); }
 	public static void useShield() { set(10, 0); }
-	public static void getAllStar() { set(11, 1); }
+	/// <summary>Level 17's stars are all picked up: the waves end and the ship can come.</summary>
+	public static void getAllStar() {
+		set(11, 1);
+		Main.getInstance().setCurrMaxTime();
+	}
 	public static void move() { set(12, 0); }
 
 	/// <summary>A star left to expire; the twentieth breaks "Not lost 20".</summary>

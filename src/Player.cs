@@ -96,7 +96,7 @@ public class Player : NormalWalker {
 		if (gun == 1 || gun == 5) Main.timeShot = timeShoot;
 		setLoopSound(gun == 3);
 		if (gun == 4) {
-			Enemy.hitAllEnemyInDistance(body.position + body.forward * 2, 2.5f, g.getDamage(), false);
+			Enemy.hitAllEnemyInDistance(body.position + body.forward * 2, 2.5f, g.getDamage(), true);
 			return;
 		}
 		if (gun == 5 && BulletMn.Instance().plasmaCharge != null) {
@@ -132,9 +132,10 @@ public class Player : NormalWalker {
 		if (!loop) a.Stop();
 	}
 
-	/// <summary>Ignored under a shield; at 0 HP the player dies and the end screen shows lost.</summary>
+	/// <summary>Ignored under a shield and once the ship has picked the player up; at 0 HP the player
+	/// dies and the end screen shows lost.</summary>
 	public void hitHp(int damage, Vector3 pos, Quaternion rot) {
-		if (hp <= 0 || haveShield()) return;
+		if (hp <= 0 || haveShield() || !gameObject.activeSelf) return;
 		hp = Mathf.Max(0, hp - damage);
 		Main.imgHp.fillAmount = (float)hp / getMaxHp();
 		Main.bloodFlash.splash();

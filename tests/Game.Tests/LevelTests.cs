@@ -172,6 +172,27 @@ public class LevelPlayTests
         Assert.Equal(0.5f, Main.imgBossHp.fillAmount, 2);
         main.boss.hitHp(main.boss.getHp(), Vector3.zero, Quaternion.identity);
         Assert.True(Mission.bossHasDie());
+
+        // Level 14's boss walks at the player and throws its rock at him: one hit of the boss's damage.
+        World.Reset();
+        main = World.Level(14);
+        Vector3 bossAt = Main.p.transform.position + new Vector3(0, 0, -15);
+        main.boss.transform.position = bossAt;
+        main.boss.setSpeed(2);
+        World.Frames(60 * 3);
+        Assert.True(main.boss.transform.position.z > bossAt.z + 3);
+        Assert.Equal(100 - main.boss.damage, Main.p.getHp());
+
+        // Killing level 25's boss ends the waves: the ship comes and the level is won.
+        World.Reset();
+        World.Menu();
+        World.Reset(keepSave: true);
+        main = World.Level(25);
+        Item.getItem(2).setVlue(1e7f);
+        Main.p.openShield();
+        main.boss.hitHp(main.boss.getHp(), Vector3.zero, Quaternion.identity);
+        World.Frames(20 * 30, 0.05f);
+        Assert.True(main.end.GetComponent<EndGame>().isWin);
     }
 }
 

@@ -136,6 +136,28 @@ public class RuleTests
     }
 
     [Fact]
+    public void RockMonsterWaitsForItsWakeThenRollsRocksWithItsDamage()
+    {
+        World.Reset();
+        World.Level(12);
+        LevelTests.Hold(Main.joyStickShoot, 0, -100);
+        Enemy rock = Main.pool.getEnemyParent(13).GetChild(7).GetComponent<Enemy>();
+        Vector3 at = rock.transform.position;
+        World.Frames(60);
+        Assert.Equal(0, rock.getAction());
+        Assert.Equal(at, rock.transform.position);
+        rock.setAction(1);
+        World.Frames(2);
+        Assert.Equal(2, rock.getAction());
+        Transform rolls = Main.pool.getBulletParent(Bullet.ROCK_ROLL);
+        Assert.True(LevelTests.Active(rolls) > 0);
+        foreach (Transform roll in rolls)
+            if (roll.gameObject.activeSelf) Assert.Equal(rock.damage, roll.GetComponent<Bullet>().damage);
+        World.Frames(60 * 6);
+        Assert.Equal(0, rock.getAction());
+    }
+
+    [Fact]
     public void EndScreenSavesProgressOnlyForARealWin()
     {
         World.Reset();
