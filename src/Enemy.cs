@@ -181,7 +181,8 @@ public class Enemy : NormalWalker {
 			updateMoveToDirection(transform.forward);
 			return;
 		}
-		if (Main.p == null) return;
+		// Nothing walks, fires or hits while the ship brings the player in.
+		if (Main.p == null || Main.startShip && Main.shipAction < 3) return;
 		// The rock monster waits where it is until Main wakes it (action 1); it then comes out
 		// (action 2), rolls its rocks at the player for five seconds and waits again (action 0).
 		if (type == 13) {

@@ -173,6 +173,15 @@ public class LevelPlayTests
         main.boss.hitHp(main.boss.getHp(), Vector3.zero, Quaternion.identity);
         Assert.True(Mission.bossHasDie());
 
+        // While the ship brings the player in, the boss waits where the level put it.
+        World.Reset();
+        main = World.Level(4, withShip: true);
+        Vector3 bossStart = main.boss.transform.position;
+        for (int f = 0; f < 60 * 30 && Main.startShip; f++) World.Frames(1);
+        Assert.False(Main.startShip);
+        Assert.Equal(100, Main.p.getHp());
+        Assert.Equal(bossStart, main.boss.transform.position);
+
         // Level 14's boss walks at the player and throws its rock at him: one hit of the boss's damage.
         World.Reset();
         main = World.Level(14);
