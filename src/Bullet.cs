@@ -856,7 +856,7 @@ public class Bullet : NormalWalker
                     }
 
                     Enemy enemy = hit.transform.GetComponentInParent<Enemy>();
-                    Debug.Log("type= " + enemy.getType());
+                    Debug.Log("type= " + enemy?.getType());
                     if (enemy != null && enemy.getType() == 10)
                     {
                         enemy.hitHp(hp, hit.point, hit.transform.rotation);
@@ -986,7 +986,9 @@ public class Bullet : NormalWalker
 
                     if(enemy != null)
                     {
-                        enemy.hitHp(damage, hit.point, hit.normal);
+                        enemy.hitHp(damage, transform.position, transform.rotation);
+                        explode();
+                        return;
                     }
                 }
             }
@@ -1336,15 +1338,15 @@ public class Bullet : NormalWalker
     }
 
     /// <summary>
-    /// Removes the bullet before placing the effect. FLAME_ME never plays an effect.
+    /// Places the effect, then removes the bullet. FLAME_ME never plays an effect.
     /// </summary>
     public void explode()
     {
-        destroy();
         if(type != FLAME_ME)
         {
             IExplode();
         }
+        destroy();
     }
 
     public void destroy()
@@ -1363,7 +1365,8 @@ public class Bullet : NormalWalker
         {
             Destroy(this.gameObject);
 
-            if (explodeEff != null)
+            // An effect that IExplode set playing outlives the bullet.
+            if (explodeEff != null && !explodeEff.activeSelf)
             {
                 Destroy(explodeEff);
             }

@@ -396,10 +396,10 @@ public class ButtonEvent : MonoBehaviour {
 
     public void Update() {
 
-        // Reload fill runs only for shotgun and plasma. A positive Main.timeShot starts a refill
-        // lasting that many seconds; it is consumed (zeroed) so it restarts only on the next shot.
-        // Example: timeShot 2 gives 0.5 fill per second, full after 2 s.
-        if (isShotGun || isPlasma) {
+        // Reload fill runs only for shotgun and plasma, on the button of the gun in use. A positive
+        // Main.timeShot starts a refill lasting that many seconds; it is consumed (zeroed) so it
+        // restarts only on the next shot. Example: timeShot 2 gives 0.5 fill per second, full after 2 s.
+        if (isShotGun && Main.myGun == (int)GUN.ShotGun || isPlasma && Main.myGun == (int)GUN.Plasma) {
             if (Main.timeShot > 0) {
                 GetComponent<Image>().fillAmount = 0;
                 fill = Main.timeShot;

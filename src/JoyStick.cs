@@ -62,18 +62,18 @@ public class JoyStick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
             Vector3 dragP = dragDirection;
             Vector3 mainPoint = cam.WorldToScreenPoint(main.position);
             // direction is in screen pixels from the stick base to the touch, so its length
-            // depends on screen size.
-            direction = dragP - mainPoint;
+            // depends on screen size; the base's depth from the camera is left out of it.
+            direction = (Vector2)dragP - (Vector2)mainPoint;
             Vector3 pointDrag = direction;
-            // The knob is always drawn at a fixed radius of a quarter screen width, e.g. 270 px on
-            // a 1080 px wide screen, however far the finger moves.
-            pointDrag = direction.normalized * Screen.width / 4;
+            // The knob follows the finger out to a radius of a quarter screen width, e.g. 270 px
+            // on a 1080 px wide screen, and stays on that radius however far the finger moves.
+            if (direction.magnitude > Screen.width / 4)
+                pointDrag = direction.normalized * Screen.width / 4;
             stick.position = cam.ScreenToWorldPoint(mainPoint + pointDrag);
         } else {
             direction = Vector3.zero;
-            // Dividing by timeScale keeps the return speed the same when the game is slowed; a
-            // timeScale of 0 would divide by zero.
-            stick.position = Vector3.Lerp(stick.position, main.position, 30 * Time.deltaTime / Time.timeScale);
+            // Unscaled time keeps the return speed the same when the game is slowed or stopped.
+            stick.position = Vector3.Lerp(stick.position, main.position, 30 * Time.unscaledDeltaTime);
         }
         if (itemHide != null) {
             if (enoughDis()) {

@@ -8,6 +8,11 @@ public class LoadSave : MonoBehaviour {
 		UM_GameServiceManager.Instance.Connect();
 	}
 
+	void OnDestroy() {
+		UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+		UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
+	}
+
 	private void OnPlayerConnected() {
 		isConnect = true;
 		if (Rms.loadRMSInt("LoadGame") == 1) {
@@ -36,6 +41,8 @@ public class LoadSave : MonoBehaviour {
 		}
 	}
 	private void OnPlayerDisconnected() {
+		// An inactive loading screen has already started the load.
+		if (!this.gameObject.activeSelf) return;
 		// Deactivating this object stops Update, so loadGame cannot run again from the timeout.
 		this.gameObject.SetActive(false);
 		loadGame ();
@@ -62,6 +69,7 @@ public class LoadSave : MonoBehaviour {
 			timeCount += Time.deltaTime;
 			if (timeCount > 5) {
 				timeCount = -10000;
+				this.gameObject.SetActive(false);
 				loadGame();
 			}
 		}

@@ -2116,7 +2116,7 @@ public class Main : MonoBehaviour {
                 pRan = 3;
                 scale = 3;
             }
-            for (int i = 0; i < 5 + level; i++)
+            for (int i = 0; i < 5 + difficult; i++)
             {
                 RandomCreate.createMonterPortal(portal.GetChild(i), 2, 12, pRan, scale, true);
             }

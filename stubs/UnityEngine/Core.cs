@@ -361,7 +361,11 @@ namespace UnityEngine
             if (o is GameObject g)
             {
                 foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component c in g.components) c.destroyed = true;
+                foreach (Component c in g.components.ToArray())
+                {
+                    if (c is MonoBehaviour m && m.awoken) Call(m, "OnDestroy");
+                    c.destroyed = true;
+                }
                 g.transform.parent?.children.Remove(g.transform);
                 g.destroyed = true;
                 GameObject.all.Remove(g);

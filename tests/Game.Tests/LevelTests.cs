@@ -68,6 +68,14 @@ public class LevelTests
         World.Frames(60 * 12);
         Assert.True(Active(Main.pool.getEnemyParent(9)) >= 2);
         Assert.Equal(1f, Time.timeScale);
+        // Level 13's first wave opens five portals, plus one for each step of difficulty.
+        World.Reset();
+        Main.difficult = 1;
+        World.Level(13);
+        Transform portals = GameObject.Find("Level/Capsule/ground/Portal").transform;
+        for (int i = 6; i < portals.childCount; i++) Object.Destroy(portals.GetChild(i).gameObject);
+        World.Frames(60 * 11);
+        Assert.Equal(6, Active(Main.pool.vEffectPooling.Find(g => g.name == "poolEffect" + RandomCreate.PORTAL).transform));
     }
 
     [Fact]
@@ -86,6 +94,20 @@ public class LevelTests
         World.Frames(60);
         Assert.True(Active(Main.p.getPool().getBulletParent(Bullet.BASIC_ME)) > 0);
         Assert.True(e.getHp() < 100);
+        Release(Main.joyStickShoot);
+        // A homing missile that comes close to a monster beside its course hits it once and is gone.
+        World.Frames(60);
+        e.hitHp(e.getHp(), e.transform.position, Vector3.up);
+        Transform body = Main.p.getTransform();
+        Enemy big = Spawn(0, body.position + body.forward * 9.5f + body.right * 1.5f);
+        big.scale = 3;
+        big.setType(0);
+        big.setTimeDelay(100);
+        int full = big.getHp();
+        Main.p.shoot(2, null);
+        World.Frames(60 * 2);
+        Assert.Equal(full - Gun.getGun(2).getDamage(), big.getHp());
+        Assert.Equal(0, Active(Main.p.getPool().getBulletParent(Bullet.MISSILE_ME)));
     }
 }
 
@@ -105,15 +127,27 @@ public class LevelPlayTests
         far.setTimeDelay(100);
         Transform itemStick = GameObject.Find("Game/Canvas/item/0").transform;
         JoyStick stick = itemStick.gameObject.AddComponent<JoyStick>();
+        // The stick stands 100 units from the camera, as on a camera-space canvas; its knob stays in that plane.
+        itemStick.position = new Vector3(0, 0, 100);
+        Transform knob = itemStick.GetChild(1);
         World.Frames(1);
+        LevelTests.Hold(stick, 10, 0);
+        World.Frames(5);
+        LevelTests.Release(stick);
+        Assert.Equal(2, Item.getItem(0).getNum());
         LevelTests.Hold(stick, 300, 0);
         World.Frames(5);
+        Assert.Equal(new Vector3(300, 0, 100), knob.position);
         LevelTests.Release(stick);
         Assert.Equal(1, Item.getItem(0).getNum());
         Assert.Equal("1", itemStick.GetComponentInChildren<Text>().text);
         World.Frames(60 * 4);
         Assert.True(near.getHp() <= 0);
         Assert.Equal(100, far.getHp());
+        // With time stopped the idle knob stays where it is.
+        Time.timeScale = 0;
+        World.Frames(1);
+        Assert.False(float.IsNaN(knob.position.x));
     }
 
     [Fact]
@@ -335,6 +369,13 @@ public class LevelFlowTests
         Assert.True(LevelTests.Active(Main.p.getPool().getBulletParent(Bullet.SHOTGUN_ME)) >= 5);
         LevelTests.Release(Main.joyStickShoot);
         World.Frames(60);
+        Assert.Equal(1f, fill.fillAmount);
+        // After a switch to the plasma gun its shots leave the shotgun's icon full.
+        ButtonEvent plasma = list.GetChild(4).gameObject.AddComponent<ButtonEvent>();
+        list.GetChild(4).Find("lock").gameObject.SetActive(false);
+        plasma.gun5();
+        LevelTests.Hold(Main.joyStickShoot, 0, 100);
+        World.Frames(3);
         Assert.Equal(1f, fill.fillAmount);
     }
 

@@ -26,6 +26,24 @@ public class MenuTests
         Rms.saveRMSInt("tutorial", 1);
         new GameObject("LoadSave").AddComponent<LoadSave>();
         Assert.Equal("main", Loaded());
+        // A sign-in answer that comes again, while the scene loads or after, loads nothing more and
+        // reaches no destroyed loading screen.
+        System.IO.TextWriter output = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        int loads = 0;
+        System.Action<Scene, LoadSceneMode> count = (s, m) => loads++;
+        SceneManager.sceneLoaded += count;
+        new GameObject("LoadSave").AddComponent<LoadSave>();
+        World.Frames(2);
+        UM_GameServiceManager.Instance.Connect();
+        World.Frames(60 * 8);
+        UM_GameServiceManager.Instance.Connect();
+        World.Frames(2);
+        SceneManager.sceneLoaded -= count;
+        System.Console.SetOut(output);
+        Assert.Equal(1, loads);
+        Assert.DoesNotContain("destroyed", log.ToString());
     }
 
     static Text Info(MainUI ui) => ui.transform.Find("Decription/Info").GetComponentInChildren<Text>();

@@ -249,6 +249,15 @@ public class RuleTests
         Assert.Equal(20, Blast(4));
         Assert.Equal(10, Blast(6));
         Assert.Equal(0, Blast(9));
+        // A bomb from no pool goes, and its blast plays on under the shared parent.
+        Bullet loose = Object.Instantiate(LoadResources.bomb).GetComponent<Bullet>();
+        loose.setExplodeEff(3);
+        loose.setType(Bullet.BOMB_THROW);
+        GameObject blast = loose.getExplodeEff();
+        loose.explode();
+        World.Frames(1);
+        Assert.True(loose == null);
+        Assert.True(blast != null && blast.activeSelf);
     }
 
     [Fact]
