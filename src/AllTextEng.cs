@@ -164,7 +164,7 @@ public class AllTextEng : AllText
 			"These Small creatures on this planet can use their energy to shoot against the humans",
 			"The flowers has ability puffing fire are growing everywhere on this planet",
 			"Discovering a giant tree on this planet, the tree roots on the planet are its",
-			"" + AllText.money + "appear everywhere on the planet, don't use firepower to attack because they are easily evaporate."
+			"" + AllText.money + " appear everywhere on the planet, don't use firepower to attack because they are easily evaporate."
 		};
 		AllText.
 		decription4 = new string[]

@@ -747,7 +747,7 @@ public class MainUI : MonoBehaviour
                     rank.color = new Color(rank.color.r, rank.color.g, rank.color.b, 0.5f);
 
                     Image shop = button.Find("Shop").GetComponent<Image>();
-                    shop.color = new Color(rank.color.r, rank.color.g, rank.color.b, 0.5f);
+                    shop.color = new Color(shop.color.r, shop.color.g, shop.color.b, 0.5f);
 
                     rank.GetComponent<Button>().enabled = false;
                     shop.GetComponent<Button>().enabled = false;
@@ -825,7 +825,7 @@ public class MainUI : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.D))
         {
             index++;
-            if (index > mapName.Length) index = mapName.Length - 1;
+            if (index > mapName.Length - 1) index = mapName.Length - 1;
         }
 
         if(Input.GetKeyUp(KeyCode.V))
@@ -999,7 +999,7 @@ public class MainUI : MonoBehaviour
         string info2 = string.Empty;
         // An entry of -1 in levelPlanet marks a planet with no playable zones, and that planet
         // shows the shared text from decription10 instead of a zone name.
-        if (levelPlanet[currPage][currLevel] != -1)
+        if (levelPlanet[p][lv] != -1)
         {
             if (!lockMap[p][lv])//if not lock
             {

@@ -304,11 +304,10 @@ public class Pooling
     if (!hasRipOut)
     {
       // Pool is full: recycles an active child without resetting it. The counter runs
-      // 1..childCount-1 and the child used is counter-1, so with 4 children calls return children
-      // 0,1,2,0,1,2; the last child is never recycled. A pool with one child gives GetChild(-1),
-      // which throws.
+      // 1..childCount and the child used is counter-1, so with 4 children calls return children
+      // 0,1,2,3,0,1.
       nearEnemyIndex += 1;
-      if (nearEnemyIndex > objCheck.transform.childCount-1)
+      if (nearEnemyIndex > objCheck.transform.childCount)
         nearEnemyIndex = 1;
 
       return objCheck.transform.GetChild(nearEnemyIndex-1).gameObject;
@@ -355,7 +354,7 @@ public class Pooling
     if (!hasRipOut)
     {
       nearBulletIndex += 1;
-      if (nearBulletIndex > objCheck.transform.childCount-1)
+      if (nearBulletIndex > objCheck.transform.childCount)
         nearBulletIndex = 1;
 
       return objCheck.transform.GetChild(nearBulletIndex-1).gameObject;
@@ -400,7 +399,7 @@ public class Pooling
     if (!hasRipOut)
     {
       nearEffectIndex += 1;
-      if (nearEffectIndex > objCheck.transform.childCount-1)
+      if (nearEffectIndex > objCheck.transform.childCount)
         nearEffectIndex = 1;
 
       return objCheck.transform.GetChild(nearEffectIndex-1).gameObject;

@@ -88,9 +88,9 @@ public class RandomCreate
     {
       if (i > 0)
       {
-        // 360 / num is integer division: num 7 gives 51 degrees per step, so the ring falls short
-        // of a full turn. num 0 places nothing and never reaches the division.
-        start.RotateAround(start.position, start.up, 360 / num);
+        // Steps of 360 / num degrees close the ring, e.g. num 7 gives 51.4 degrees. num 0 places
+        // nothing and never reaches the division.
+        start.RotateAround(start.position, start.up, 360f / num);
       }
       // Starting the ray 1 unit above the ring point lets it hit ground slightly above the
       // centre's height.
@@ -138,7 +138,7 @@ public class RandomCreate
     {
       if (i > 0)
       {
-        start.RotateAround(start.position, start.up, 360 / num);
+        start.RotateAround(start.position, start.up, 360f / num);
       }
       Vector3 pos1 = start.position + (start.forward * radius) + start.up * 1;
       Ray r1 = new Ray(pos1, -start.up);
@@ -173,7 +173,7 @@ public class RandomCreate
     {
       if (i > 0)
       {
-        start.RotateAround(start.position, start.up, 360 / num);
+        start.RotateAround(start.position, start.up, 360f / num);
       }
       else
       {

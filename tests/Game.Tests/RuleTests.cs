@@ -18,7 +18,7 @@ public class RuleTests
         Assert.Equal(3, new System.Collections.Generic.HashSet<GameObject>(got).Count);
         Assert.Same(got[0], pool.getEnemyPool(0));
         Assert.Same(got[1], pool.getEnemyPool(0));
-        Assert.Same(got[0], pool.getEnemyPool(0));
+        Assert.Same(got[2], pool.getEnemyPool(0));
         got[2].SetActive(false);
         Assert.Same(got[2], pool.getEnemyPool(0));
         got[0].GetComponent<Enemy>().setType(4);
