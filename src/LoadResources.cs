@@ -16,17 +16,20 @@ public class LoadResources {
 	static bool isInit = false;
 
 	public static void init() {
+		// One parent per explode id holds the effects that outlive their bullet (Bullet.IExplode).
+		// They belong to the scene, so each level starts with empty ones and IExplode's limit of 100
+		// counts only that level's effects.
+		if (explodeParent == null || explodeParent[0] == null) {
+			explodeParent = new GameObject[14];
+			for (int i = 0; i < explodeParent.Length; i++) {
+				explodeParent[i] = new GameObject("explode" + i);
+			}
+		}
 		if (isInit) return;
 		isInit = true;
 		enemy = loadAll("prefabs/Monster/", 13);
 		appears = loadAll("prefabs/Appear/", 5);
 		explode = loadAll("prefabs/Explode/", 14);
-		// One parent per explode id holds the effects that outlive their bullet (Bullet.IExplode).
-		explodeParent = new GameObject[explode.Length];
-		for (int i = 0; i < explodeParent.Length; i++) {
-			explodeParent[i] = new GameObject("explode" + i);
-			Object.DontDestroyOnLoad(explodeParent[i]);
-		}
 		spriteGun = new Texture[5];
 		for (int i = 0; i < spriteGun.Length; i++) {
 			spriteGun[i] = Resources.Load("UI/Gun/" + (i + 1), typeof(Texture)) as Texture;

@@ -148,6 +148,11 @@ public class LevelPlayTests
         Time.timeScale = 0;
         World.Frames(1);
         Assert.False(float.IsNaN(knob.position.x));
+        // The next level keeps none of this one's blasts, which would count against its own.
+        Assert.True(LoadResources.explodeParent[5].transform.childCount > 0);
+        World.Reset();
+        World.Level(1);
+        Assert.Equal(0, LoadResources.explodeParent[5].transform.childCount);
     }
 
     [Fact]
