@@ -170,7 +170,7 @@ public class Bullet : NormalWalker
         switch (t)
         {
             case LASER_MONSTER:
-                damage = BULLET_BOSSELECTRIC;
+                damage = 10;
                 timeLazerHit = 0;
                 GetComponent<LineRenderer>().widthMultiplier = 2f;
                 break;
@@ -184,7 +184,7 @@ public class Bullet : NormalWalker
                 }
                 isHomming = false;
                 timeHomming = 0;
-                damage = CACTUS_BULLET;
+                damage = 20;
                 child.transform.position = transform.position;
                 child.transform.rotation = transform.rotation;
                 child.transform.localScale = Vector3.one;
@@ -265,7 +265,7 @@ public class Bullet : NormalWalker
 
                 GetComponent<AudioSource>().Play();
 
-                damage = BULLET_BOSSELECTRIC;
+                damage = 10;
 
                 passWall = true;
 
@@ -534,7 +534,7 @@ public class Bullet : NormalWalker
                     explode();
                     return;
                 }
-                else if (hit.transform.gameObject.layer == LASER_MONSTER || hit.transform.gameObject.layer == ROCK_ROLL || hit.transform.gameObject.layer == CACTUS_BULLET)
+                else if (hit.transform.gameObject.layer == 12 || hit.transform.gameObject.layer == 16 || hit.transform.gameObject.layer == 20)
                 {
                     explode();
                     return;
@@ -998,17 +998,16 @@ public class Bullet : NormalWalker
             Vector3 from = transform.position;
             Vector3 to = transform.forward;
             Ray ray = new Ray(from, to);
-            // LASER_MONSTER and BULLET_BOSSELECTRIC stand here for layer numbers 12 and 10. Layer
-            // 12 explodes, layer 10 is damaged and explodes. Other collider layers lay the missile
-            // onto the surface and switch it to ground following.
+            // Layer 12 explodes, layer 10 is damaged and explodes. Other collider layers lay the
+            // missile onto the surface and switch it to ground following.
             if (Physics.Raycast(ray, out hit, 2f, layerCheck))
             {
-                if (hit.transform.gameObject.layer == LASER_MONSTER)
+                if (hit.transform.gameObject.layer == 12)
                 {
                     explode();
                 }
 
-                else if (hit.transform.gameObject.layer == BULLET_BOSSELECTRIC)
+                else if (hit.transform.gameObject.layer == 10)
                 {
                     hit.transform.GetComponentInParent<Enemy>().hitHp(damage, hit.point, hit.normal);
                     explode();

@@ -187,30 +187,30 @@ public class Pooling
         if (eType == 20)
           continue;
 
-        if (eType == RandomCreate.ITEM_HEATH)
+        if (eType == 16)
           continue;
 
 
-        if (eType == RandomCreate.THUNDER_RANDOM)
+        if (eType == 2)
           continue;
 
         if (eType == RandomCreate.SURROUND)
           continue;
 
-        if (eType == RandomCreate.CRACK)
+        if (eType == 5)
           continue;
 
-        if (eType == RandomCreate.CRACK2)
+        if (eType == 6)
           continue;
 
-        if (eType == RandomCreate.ITEM_ENERGY)
+        if (eType == 18)
           continue;
         
         if (e.isBoss)
           continue;
 
-        // Plasma effects are targetable only while their action is 2.
-        if (eType == RandomCreate.PLASMA_EFF)
+        // Rock monsters (type 13) are targetable only while they are out (action 2).
+        if (eType == 13)
         {
           if (e.getAction() != 2)
             continue;

@@ -205,8 +205,7 @@ public class RandomCreate
     switch (type)
     {
       case CIRCLE: // spawn circle monsters around the player
-        // PLASMA_LIGHT (10) is passed as the count, so the circle always has 10 monsters.
-        createCircleMonster(typeMonster, PLASMA_LIGHT);
+        createCircleMonster(typeMonster, 10);
         break;
       case PORTAL:
         // Opens a portal at each active child of the planet's "Portal" object; each spawns 5
