@@ -10,7 +10,7 @@ public class ArrowHint : MonoBehaviour
 
 	private void Start()
 	{
-		this.rect = base.GetComponent<RectTransform>();
+		this.rect = GetComponent<RectTransform>();
 	}
 
 	private void Update()
@@ -31,9 +31,9 @@ public class ArrowHint : MonoBehaviour
 		}
 		else
 		{
-			Vector3 anchoredPosition2 = this.rect.anchoredPosition;
-			anchoredPosition2.y -= Time.deltaTime * 25f;
-			this.rect.anchoredPosition = anchoredPosition2;
+			Vector3 anchoredPosition = this.rect.anchoredPosition;
+			anchoredPosition.y -= Time.deltaTime * 25f;
+			this.rect.anchoredPosition = anchoredPosition;
 		}
 	}
 }

@@ -1165,15 +1165,13 @@ public class Bullet : NormalWalker
     /// </summary>
     public void IExplode()
     {
-        GameObject explodeEff = this.explodeEff;
         if (explodeEff != null)
         {
             Transform parent = LoadResources.explodeParent[explodeID].transform;
-            bool destroy = false;
 
             // With 100 or more effects under that parent, the effect stays inactive and the
             // placement below is skipped.
-            if (!destroy && parent.childCount < 100)
+            if (parent.childCount < 100)
             {
                 explodeEff.SetActive(true);
                 Lib.reActiveParticle(explodeEff);
@@ -1186,9 +1184,7 @@ public class Bullet : NormalWalker
             switch (type)
             {
                 case ROCK_BOSS:
-                    explodeEff                     = this.explodeEff;
                     explodeEff.transform.position = transform.position;
-                    explodeEff.transform.rotation = this.explodeEff.transform.rotation;
                     Main.setGroundTransform(explodeEff);
 
                     Main.sound.PlaySound(26);
@@ -1196,14 +1192,12 @@ public class Bullet : NormalWalker
                     break;
 
                 case ROCK_ROLL:
-                    explodeEff                     = this.explodeEff;
                     explodeEff.transform.position = transform.position;
                     explodeEff.transform.rotation = transform.rotation;
                     explodeEff.transform.up = -transform.forward;
                     break;
 
                 case BULLET_PLASMA:
-                    explodeEff                     = this.explodeEff;
                     explodeEff.transform.position = transform.position;
                     explodeEff.transform.rotation = transform.rotation;
                     if (Main.inPlayerRange(explodeEff))
@@ -1214,7 +1208,6 @@ public class Bullet : NormalWalker
                     break;
 
                 case BULLET_TREE:
-                    explodeEff                     = this.explodeEff;
                     explodeEff.transform.position = transform.position;
                     explodeEff.transform.rotation = transform.rotation;
                     if (Main.inPlayerRange(explodeEff))
@@ -1224,7 +1217,6 @@ public class Bullet : NormalWalker
                     break;
 
                 case MISSILE_ME:
-                    explodeEff                     = this.explodeEff;
                     explodeEff.transform.position = transform.position;
                     explodeEff.transform.rotation = transform.rotation;
                     if (Main.inPlayerRange(explodeEff))
@@ -1242,7 +1234,6 @@ public class Bullet : NormalWalker
                 case MACHINE_GUN:
                 case CACTUS_BULLET:
                 case BULLET_PLASMA_ME:
-                    explodeEff = this.explodeEff;
                     if (type == BASIC_ME)
                     {
                         // Size grows 0.1 per level of gun 0, e.g. level 10 gives 6.
@@ -1258,7 +1249,6 @@ public class Bullet : NormalWalker
                     break;
 
                 case SHOTGUN_ME:
-                    explodeEff = this.explodeEff;
                     explodeEff.transform.position = transform.position;
                     explodeEff.transform.forward = transform.up;
                     break;
@@ -1273,7 +1263,6 @@ public class Bullet : NormalWalker
                         Lib.ScaleParticle(explodeEff, 1 + 0.1f * Item.getItem(0).getLevel());
                     }
 
-                    explodeEff = this.explodeEff;
                     explodeEff.transform.position = transform.position;
                     explodeEff.transform.rotation = transform.rotation;
                     if(Main.inPlayerRange(this.gameObject))
@@ -1316,16 +1305,14 @@ public class Bullet : NormalWalker
                     if (playerHit && Main.p != null)
                     {
                         float distance = Vector3.Distance(Main.p.transform.position, explodeEff.transform.position);
-                        int a = damage;
-
                         if (distance >= 0 && distance <= 5)
                         {
-                            Main.p.hitHp(a, Main.p.transform.position, Main.p.transform.rotation);
+                            Main.p.hitHp(damage, Main.p.transform.position, Main.p.transform.rotation);
                         }
 
                         else if (distance > 5 && distance <= 8)
                         {
-                            Main.p.hitHp(a / 2, Main.p.transform.position, Main.p.transform.rotation);
+                            Main.p.hitHp(damage / 2, Main.p.transform.position, Main.p.transform.rotation);
                         }
                     }
                     break;

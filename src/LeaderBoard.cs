@@ -9,9 +9,6 @@ public class LeaderBoard : MonoBehaviour {
     // The leaderboard ID used for all score submissions and loading
     public static string leaderBoard_Id = "YOUR_LEADERBOARD_ID";
 
-    public LeaderBoard() {
-    }
-
     /// <summary>
     /// Initializes leaderboard support. If services are off, does nothing.
     /// On Android, sets a specific leaderboard ID.
@@ -96,13 +93,11 @@ public class LeaderBoard : MonoBehaviour {
                     if (i > scores.Count - 1) continue; // Skip if no more scores
 
                     // Find UI Text elements for player name and score
-                    Transform find1 = transform.GetChild(i).GetChild(0);
-                    Transform find2 = transform.GetChild(i).GetChild(1);
-                    Text text1 = find1.GetComponent<Text>();
-                    Text text2 = find2.GetComponent<Text>();
+                    Text nameText = transform.GetChild(i).GetChild(0).GetComponent<Text>();
+                    Text scoreText = transform.GetChild(i).GetChild(1).GetComponent<Text>();
 
                     // Set player name
-                    text1.text = scores[i].Player.Name;
+                    nameText.text = scores[i].Player.Name;
 
                     // Set score, ensuring it is not negative
                     long score = scores[i].LongScore;
@@ -110,7 +105,7 @@ public class LeaderBoard : MonoBehaviour {
                     if (score < 0) {
                         score = 0;
                     }
-                    text2.text = score + string.Empty;
+                    scoreText.text = score + string.Empty;
                 }
             }
         }

@@ -179,7 +179,7 @@ public class Main : MonoBehaviour {
     {
         // Sets the shown value and the target together so the display does not animate from the
         // old amount.
-        lastMoney = (int)m;
+        lastMoney = m;
         moneyOnMap = m;
         moneyText.text = m + string.Empty;
     }
@@ -1616,7 +1616,7 @@ public class Main : MonoBehaviour {
                 if (!mC)
                 {
                     mC = true;
-                    GameObject g = Lib.loadGameObj(LoadResources.missionComplete);
+                    Lib.loadGameObj(LoadResources.missionComplete);
                 }
                 Mission.killAllMonster();
             }
@@ -1725,8 +1725,6 @@ public class Main : MonoBehaviour {
 
         // Rounds the time up to tenths before the whole seconds are shown.
         float temp = Mathf.Ceil(totalTime * 10) / 10;
-        string s = temp + string.Empty;
-        int a = (int)temp;
 
         //Time
         time.text = Lib.getTime((int)temp);
@@ -4215,13 +4213,13 @@ public class Main : MonoBehaviour {
 
             end.GetComponent<EndGame>().setWin(true);
             end.GetComponent<EndGame>().setMoney((int)moneyOnMap);
-            int[] array = null;
-            string[] array1 = null;
+            int[] status;
+            string[] info;
 
             if (isTutorial)
             {
-                array = new int[4] { 1, 0, 1, 0 };
-                array1 = new string[4] { AllText.SONGSOT, AllText.KHONGSUDUNG, AllText.TIMHIEUHANHTINH, AllText.KHONGBOSOTSAO };
+                status = new int[4] { 1, 0, 1, 0 };
+                info = new string[4] { AllText.SONGSOT, AllText.KHONGSUDUNG, AllText.TIMHIEUHANHTINH, AllText.KHONGBOSOTSAO };
 
                 // At stage 10 the tutorial end screen blocks Home and Restart at half alpha.
                 // backToMain re-enables Home 6 s later.
@@ -4248,16 +4246,16 @@ public class Main : MonoBehaviour {
             }
             else
             {
-                array = Mission.missionStatusArray();
-                array1 = Mission.missionNameArray();
+                status = Mission.missionStatusArray();
+                info = Mission.missionNameArray();
             }
-            setMissionInfo(array, array1);
+            setMissionInfo(status, info);
             int moneyCount = 0;
             // The money multiplier is the number of completed missions, doubled with the x2
             // purchase. For example, 3 done with 120 money gives 360, or 720 doubled.
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < status.Length; i++)
             {
-                if (array[i] == 1) moneyCount++;
+                if (status[i] == 1) moneyCount++;
             }
             if (InApp.alreadyX2Money) moneyCount *= 2;
             // With no completed missions, no money is added.
@@ -4278,7 +4276,7 @@ public class Main : MonoBehaviour {
                 
             }
             //Unlock 2
-            if (level == 4 && array[2] == 1)
+            if (level == 4 && status[2] == 1)
             {
                 int gun = Rms.loadRMSInt("gunUnlock");
                 if (gun < 3)
@@ -4289,7 +4287,7 @@ public class Main : MonoBehaviour {
                 }
             }
             //Unlock 3
-            if (level == 6 && array[2] == 1)
+            if (level == 6 && status[2] == 1)
             {
                 int gun = Rms.loadRMSInt("gunUnlock");
                 if (gun < 4)
@@ -4300,7 +4298,7 @@ public class Main : MonoBehaviour {
                 }
             }
             //Unlock 4
-            if (level == 10 && array[3] == 1)
+            if (level == 10 && status[3] == 1)
             {
                 int gun = Rms.loadRMSInt("gunUnlock");
                 if (gun < 5)
@@ -4311,7 +4309,7 @@ public class Main : MonoBehaviour {
                 }
             }
             //Unlock 5
-            if (level == 14 && array[3] == 1)
+            if (level == 14 && status[3] == 1)
             {
                 int gun = Rms.loadRMSInt("gunUnlock");
                 if (gun < 6)

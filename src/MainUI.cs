@@ -1036,8 +1036,6 @@ public class MainUI : MonoBehaviour
         }
         transform.Find("Button").GetComponentInChildren<Text>().text = info2;
 
-        Transform trBone = planetTrans.Find(p + "/boneUI/ground/monster");
-       
         setDifficult(p, lv,0);
         setStar();
         setMission();

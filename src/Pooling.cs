@@ -15,11 +15,6 @@ public class Pooling
   private int nearBulletIndex;
   private int nearEffectIndex;
   
-  public Pooling()
-  {
-    
-  }
-  
   /// <summary>
   /// Builds a parent holding nEnemy inactive copies, parked at (2000,2000,2000). The name
   /// "poolEnemy"+type is the key every lookup uses, so two calls with the same type add a second

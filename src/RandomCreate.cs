@@ -141,7 +141,6 @@ public class RandomCreate
         start.RotateAround(start.position, start.up, 360f / num);
       }
       Vector3 pos1 = start.position + (start.forward * radius) + start.up * 1;
-      Ray r1 = new Ray(pos1, -start.up);
       
       GameObject obj = Main.pool.getBulletPool(type);
       obj.transform.position = pos1;
