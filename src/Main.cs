@@ -537,8 +537,8 @@ public class Main : MonoBehaviour {
         }
         if (it.getID() == 0)
         {
-            GameObject bullet = p.getPool().getBulletPool(26);
-            bullet.GetComponent<Bullet>().setType(26);
+            GameObject bullet = p.getPool().getBulletPool(Bullet.BOMB_THROW_ME);
+            bullet.GetComponent<Bullet>().setType(Bullet.BOMB_THROW_ME);
             bullet.GetComponent<Bullet>().setEnemySingleHit();
             bullet.GetComponent<Bullet>().setSpeed(15f);
             bullet.GetComponent<Bullet>().setPool(true);
@@ -554,8 +554,8 @@ public class Main : MonoBehaviour {
         }
         if (it.getID() == 3)
         {
-            GameObject bullet = p.getPool().getBulletPool(27);
-            bullet.GetComponent<Bullet>().setType(27);
+            GameObject bullet = p.getPool().getBulletPool(Bullet.ENERGY_EXPLODE);
+            bullet.GetComponent<Bullet>().setType(Bullet.ENERGY_EXPLODE);
             bullet.GetComponent<Bullet>().setLife(6f);
             bullet.GetComponent<Bullet>().setPool(true);
             bullet.transform.position = p.getTransform().position;
@@ -672,33 +672,33 @@ public class Main : MonoBehaviour {
     }
     private void initLevel9()
     {
-        pool.setEnemyPool(3, 50, LoadResources.LightningBeams, 2);
+        pool.setEnemyPool(RandomCreate.SURROUND, 50, LoadResources.LightningBeams, 2);
         pool.setEnemyPool(0, 50, LoadResources.enemy[0], 0);
-        pool.setEffectPool(1, 20, LoadResources.appears[2]);
-        pool.setEffectPool(0, 10, LoadResources.appears[1]);
+        pool.setEffectPool(RandomCreate.PORTAL, 20, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.CIRCLE, 10, LoadResources.appears[1]);
 
-        pool.setEffectPool(8, 10, LoadResources.LightningStrike);
+        pool.setEffectPool(RandomCreate.BOTL, 10, LoadResources.LightningStrike);
 
-        pool.setEffectPool(2, 10, LoadResources.appears[3]);
+        pool.setEffectPool(RandomCreate.THUNDER_RANDOM, 10, LoadResources.appears[3]);
     }
     private void initLevel24()
     {
-        pool.setEffectPool(8, 10, LoadResources.LightningStrike);
-        pool.setEffectPool(2, 10, LoadResources.appears[3]);
+        pool.setEffectPool(RandomCreate.BOTL, 10, LoadResources.LightningStrike);
+        pool.setEffectPool(RandomCreate.THUNDER_RANDOM, 10, LoadResources.appears[3]);
 
-        pool.setEnemyPool(3, 20, LoadResources.LightningBeams, 2);
+        pool.setEnemyPool(RandomCreate.SURROUND, 20, LoadResources.LightningBeams, 2);
         pool.setEnemyPool(0, 50, LoadResources.enemy[0], 0);
-        pool.setEffectPool(1, 20, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.PORTAL, 20, LoadResources.appears[2]);
     }
     private void initLevel1()
     {
-        pool.setEffectPool(8, 10, LoadResources.LightningStrike);
-        pool.setEffectPool(2, 10, LoadResources.appears[3]);
+        pool.setEffectPool(RandomCreate.BOTL, 10, LoadResources.LightningStrike);
+        pool.setEffectPool(RandomCreate.THUNDER_RANDOM, 10, LoadResources.appears[3]);
 
         pool.setEnemyPool(0, 50, LoadResources.enemy[0], 0);
-        pool.setEnemyPool(3, 50, LoadResources.LightningBeams, 2);
-        pool.setEffectPool(1, 10, LoadResources.appears[2]);
-        pool.setEffectPool(0, 10, LoadResources.appears[1]);
+        pool.setEnemyPool(RandomCreate.SURROUND, 50, LoadResources.LightningBeams, 2);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.CIRCLE, 10, LoadResources.appears[1]);
     }
     public void initLevel()
     {
@@ -714,10 +714,10 @@ public class Main : MonoBehaviour {
         maxEnergyInLevel = 1 + difficult;
         // The pickup pools are sized from these values now. A level init that raises
         // maxShieldInLevel or maxEnergyInLevel afterward changes only the field.
-        pool.setEffectPool(15, maxBombInLevel, LoadResources.itemBomb);
-        pool.setEffectPool(16, maxHealthInLevel, LoadResources.itemHealth);
-        pool.setEffectPool(17, maxShieldInLevel, LoadResources.itemShield);
-        pool.setEffectPool(18, maxEnergyInLevel, LoadResources.itemEnergy);
+        pool.setEffectPool(RandomCreate.ITEM_BOMB, maxBombInLevel, LoadResources.itemBomb);
+        pool.setEffectPool(RandomCreate.ITEM_HEATH, maxHealthInLevel, LoadResources.itemHealth);
+        pool.setEffectPool(RandomCreate.ITEM_SHIELD, maxShieldInLevel, LoadResources.itemShield);
+        pool.setEffectPool(RandomCreate.ITEM_ENERGY, maxEnergyInLevel, LoadResources.itemEnergy);
         switch (level)
         {
             case 0:
@@ -833,7 +833,7 @@ public class Main : MonoBehaviour {
             transform.rotation = desiredRotation;
         }
         // The star pool is set after the level init, using the level-scaled count.
-        pool.setEffectPool(4, maxStarInLevel, LoadResources.star);
+        pool.setEffectPool(RandomCreate.STAR, maxStarInLevel, LoadResources.star);
     }
     public IEnumerator skip()
     {
@@ -930,7 +930,7 @@ public class Main : MonoBehaviour {
     private void initLevel16()
     {
         timeShipBack = 180f;
-        pool.setEffectPool(1, 10, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[2]);
         pool.setEnemyPool(15, 100, LoadResources.enemy[8], 10);
     }
     private void initLevel15()
@@ -954,13 +954,13 @@ public class Main : MonoBehaviour {
     {
         pool.setEnemyPool(12, 50, LoadResources.enemy[6], 7);
         imgBossHp.transform.parent.gameObject.SetActive(true);
-        pool.setEffectPool(6, 20, LoadResources.crack2);
-        pool.setEffectPool(1, 10, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.CRACK2, 20, LoadResources.crack2);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[2]);
         boss = Lib.loadGameObj(Lib.loadResource("prefabs/Monster/Boss3")).GetComponent<Enemy>();
         boss.setType(14);
         bossTransform = boss.gameObject.transform;
         bossBullet = boss.child.GetComponentInChildren<Bullet>();
-        bossBullet.setType(17);
+        bossBullet.setType(Bullet.ROCK_BOSS);
         bossBullet.setPool(true);
         bossBullet.setExplodeEff(8);
         bossBullet.enemySingleHit = false;
@@ -973,7 +973,7 @@ public class Main : MonoBehaviour {
     {
         timeShipBack = 180f;
         pool.setEnemyPool(13, 30,LoadResources.enemy[7],8);
-        pool.setBulletPool(16, 200, LoadResources.bulletStone,6);
+        pool.setBulletPool(Bullet.ROCK_ROLL, 200, LoadResources.bulletStone,6);
         Transform pos = planet.Find("Pos");
         for(int i = 0; i < pos.childCount; i++)
         {
@@ -985,12 +985,12 @@ public class Main : MonoBehaviour {
         }
 
         pool.setEnemyPool(12, 50, LoadResources.enemy[6], 7);
-        pool.setEffectPool(1, 10, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[2]);
     }
     private void initLevel11()
     {
         pool.setEnemyPool(12, 50,LoadResources.enemy[6],7);
-        pool.setEffectPool(1, 10, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[2]);
     }
     private void initLevel10()
     {
@@ -1005,13 +1005,13 @@ public class Main : MonoBehaviour {
         boss.setType(11);
         boss.setExplodeEff(9);
         bossTransform = boss.gameObject.transform;
-        pool.setBulletPool(14, 50, LoadResources.frame,-1);
-        pool.setBulletPool(15, 50,LoadResources.missle,10);
-        pool.setBulletPool(12, 50, LoadResources.lazer, 4);
+        pool.setBulletPool(Bullet.LASERBOSS_BULLET1, 50, LoadResources.frame,-1);
+        pool.setBulletPool(Bullet.LASERBOSS_BULLET2, 50,LoadResources.missle,10);
+        pool.setBulletPool(Bullet.LASER_MONSTER, 50, LoadResources.lazer, 4);
         pool.setEnemyPool(10, 50, LoadResources.enemy[5],0);
         pool.setEnemyPool(18, 50, LoadResources.enemy[10],-1);
-        pool.setBulletPool(13, 50, LoadResources.bomb, 5);
-        pool.setEffectPool(1, 10, LoadResources.appears[2]);
+        pool.setBulletPool(Bullet.BOMB_THROW, 50, LoadResources.bomb, 5);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[2]);
         foreach (BoxCollider a in planet.transform.Find("EPos").GetComponentsInChildren<BoxCollider>())
         {
             Transform tran = a.transform;
@@ -1030,8 +1030,8 @@ public class Main : MonoBehaviour {
         Enemy.material[0] = Resources.Load("model/Monster/5/Materials/2", typeof(Material)) as Material;
         Enemy.material[1] = Resources.Load("model/Monster/5/Materials/3", typeof(Material)) as Material;
         pool.setEnemyPool(10, 50, LoadResources.enemy[5],0);
-        pool.setBulletPool(13, 50, LoadResources.bomb,5);
-        pool.setEffectPool(1, 10, LoadResources.appears[2]);
+        pool.setBulletPool(Bullet.BOMB_THROW, 50, LoadResources.bomb,5);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[2]);
         pool.setEnemyPool(9, 20, LoadResources.enemy[4],5);
     }
     private void initLevel29()
@@ -1057,8 +1057,8 @@ public class Main : MonoBehaviour {
         Enemy.material[0] = Resources.Load("model/Monster/5/Materials/2", typeof(Material)) as Material;
         Enemy.material[1] = Resources.Load("model/Monster/5/Materials/3", typeof(Material)) as Material;
         pool.setEnemyPool(10, 50, LoadResources.enemy[5], 0);
-        pool.setBulletPool(13, 50, LoadResources.bomb, 5);
-        pool.setEffectPool(1, 20, LoadResources.appears[2]);
+        pool.setBulletPool(Bullet.BOMB_THROW, 50, LoadResources.bomb, 5);
+        pool.setEffectPool(RandomCreate.PORTAL, 20, LoadResources.appears[2]);
         pool.setEnemyPool(18, 50, LoadResources.enemy[10], -1);
         foreach (BoxCollider a in planet.transform.Find("EPos").GetComponentsInChildren<BoxCollider>())
         {
@@ -1078,9 +1078,9 @@ public class Main : MonoBehaviour {
         Enemy.material = new Material[2];
         Enemy.material[0] = Resources.Load("model/Monster/5/Materials/1", typeof(Material)) as Material;
         Enemy.material[1] = Resources.Load("model/Monster/5/Materials/3", typeof(Material)) as Material;
-        pool.setEffectPool(1, 10, LoadResources.appears[4]);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[4]);
         pool.setEnemyPool(10, 30, LoadResources.enemy[5], 0);
-        pool.setBulletPool(13, 30, LoadResources.bomb, 5);
+        pool.setBulletPool(Bullet.BOMB_THROW, 30, LoadResources.bomb, 5);
 
         maxShieldInLevel = 15 + difficult;
         maxEnergyInLevel = 10 + difficult;
@@ -1092,9 +1092,9 @@ public class Main : MonoBehaviour {
         Enemy.material[0] = Resources.Load("model/Monster/5/Materials/1", typeof(Material)) as Material;
         Enemy.material[1] = Resources.Load("model/Monster/5/Materials/3", typeof(Material)) as Material;
 
-        pool.setEffectPool(1, 10, LoadResources.appears[4]);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[4]);
         pool.setEnemyPool(10, 50, LoadResources.enemy[5],0);
-        pool.setBulletPool(13, 50, LoadResources.bomb, 5);
+        pool.setBulletPool(Bullet.BOMB_THROW, 50, LoadResources.bomb, 5);
         maxShieldInLevel = 10 + difficult;
         maxEnergyInLevel = 5 + difficult;
     }
@@ -1102,10 +1102,10 @@ public class Main : MonoBehaviour {
     {
         maxTimeUpdate = 360f;
         imgBossHp.transform.parent.gameObject.SetActive(true);
-        pool.setEffectPool(1, 10, LoadResources.appears[4]);
-        pool.setEffectPool(5, 10, LoadResources.crack);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[4]);
+        pool.setEffectPool(RandomCreate.CRACK, 10, LoadResources.crack);
         pool.setEnemyPool(1, 50, LoadResources.enemy[1],1);
-        pool.setBulletPool(11, 100, LoadResources.bulletPlasma,4);
+        pool.setBulletPool(Bullet.BULLET_PLASMA, 100, LoadResources.bulletPlasma,4);
         boss = GameObject.Find("Boss").GetComponent<Enemy>();
         boss.setType(8);
         for (int i = 0; i < 1; i++)
@@ -1128,25 +1128,25 @@ public class Main : MonoBehaviour {
         bossTransform = boss.gameObject.transform;
         maxTimeUpdate = 360f;
         pool.setEnemyPool(0, 50, LoadResources.enemy[0],0);
-        pool.setEnemyPool(3, 50, LoadResources.LightningBeams,2);
-        pool.setEffectPool(1, 8, LoadResources.appears[2]);
+        pool.setEnemyPool(RandomCreate.SURROUND, 50, LoadResources.LightningBeams,2);
+        pool.setEffectPool(RandomCreate.PORTAL, 8, LoadResources.appears[2]);
     }
     private void initLevel25()
     {
         timeShipBack = 1000f;
         pool.setEnemyPool(19, 100, LoadResources.enemy[11], 12);
         pool.setEnemyPool(20, 50, LoadResources.enemy[12], 13);
-        pool.setEffectPool(7, 100, LoadResources.cactusDrill);
+        pool.setEffectPool(RandomCreate.CACTUS_DRILL, 100, LoadResources.cactusDrill);
         startTransform = new GameObject().transform;
         startTransform.name = "startTransform";
-        pool.setEffectPool(9, 10, LoadResources.dustBoss);
+        pool.setEffectPool(RandomCreate.DUST_BOSS, 10, LoadResources.dustBoss);
         imgBossHp.transform.parent.gameObject.SetActive(true);
         boss = GameObject.Find("Boss").transform.GetComponentInChildren<Enemy>();
         boss.setType(21);
         bossTransform = boss.gameObject.transform;
-        pool.setBulletPool(22, 10, LoadResources.darkSmoke, -1);
-        pool.setEffectPool(11, 10, LoadResources.rockDrill2);
-        pool.setEffectPool(12, 10, LoadResources.ShatteredGround);
+        pool.setBulletPool(Bullet.DARK_SMOKE, 10, LoadResources.darkSmoke, -1);
+        pool.setEffectPool(RandomCreate.ROCK_DRILL, 10, LoadResources.rockDrill2);
+        pool.setEffectPool(RandomCreate.SHATTEREDGROUND, 10, LoadResources.ShatteredGround);
     }
     private void initLevel23()
     {
@@ -1155,7 +1155,7 @@ public class Main : MonoBehaviour {
         startTransform = new GameObject().transform;
         pool.setEnemyPool(20, 50, LoadResources.enemy[12], 13);
         pool.setEnemyPool(19, 100, LoadResources.enemy[11], 12);
-        pool.setEffectPool(7, 50, LoadResources.cactusDrill);
+        pool.setEffectPool(RandomCreate.CACTUS_DRILL, 50, LoadResources.cactusDrill);
         storm = Lib.loadGameObj(Lib.loadResource("prefabs/Storm"));
         storm.SetActive(false);
 
@@ -1164,25 +1164,25 @@ public class Main : MonoBehaviour {
     {
         timeShipBack = 180f;
         pool.setEnemyPool(19, 100, LoadResources.enemy[11], 12);
-        pool.setEffectPool(7, 100, LoadResources.cactusDrill);
+        pool.setEffectPool(RandomCreate.CACTUS_DRILL, 100, LoadResources.cactusDrill);
         startTransform = new GameObject().transform;
         startTransform.name = "startTransform";
-        pool.setBulletPool(21, 20, LoadResources.tornado, -1);
+        pool.setBulletPool(Bullet.STORM, 20, LoadResources.tornado, -1);
     }
     private void initLevel21()
     {
         timeShipBack = 180f;
         pool.setEnemyPool(19, 50, LoadResources.enemy[11], 12);
-        pool.setEffectPool(7, 50, LoadResources.cactusDrill);
+        pool.setEffectPool(RandomCreate.CACTUS_DRILL, 50, LoadResources.cactusDrill);
         pool.setEnemyPool(20, 50, LoadResources.enemy[12], 12);
-        pool.setBulletPool(21, 20, LoadResources.tornado, -1);
+        pool.setBulletPool(Bullet.STORM, 20, LoadResources.tornado, -1);
     }
     private void initLevel20()
     {
         timeShipBack = 180f;
         
         pool.setEnemyPool(19, 50, LoadResources.enemy[11], 12);
-        pool.setEffectPool(7, 50, LoadResources.cactusDrill);
+        pool.setEffectPool(RandomCreate.CACTUS_DRILL, 50, LoadResources.cactusDrill);
         startTransform = new GameObject().transform;
         storm = Lib.loadGameObj(Lib.loadResource("prefabs/Storm"));
         storm.SetActive(false);
@@ -1194,14 +1194,14 @@ public class Main : MonoBehaviour {
         b.setTimeDelay(6f);
         boss = b;
         pool.setEnemyPool(15, 150, LoadResources.enemy[8], 10);
-        pool.setEffectPool(6, 4, LoadResources.crack2);
+        pool.setEffectPool(RandomCreate.CRACK2, 4, LoadResources.crack2);
         imgBossHp.transform.parent.gameObject.SetActive(true);
-        pool.setEffectPool(1, 6, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.PORTAL, 6, LoadResources.appears[2]);
         pool.setEnemyPool(15, 150, LoadResources.enemy[8], 10);
     }
     private void initLevel18()
     {
-        pool.setEffectPool(1, 6, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.PORTAL, 6, LoadResources.appears[2]);
         pool.setEnemyPool(15, 100, LoadResources.enemy[8], 10);
         pool.setEnemyPool(16, 30, LoadResources.enemy[9], 11);
 
@@ -1212,7 +1212,7 @@ public class Main : MonoBehaviour {
         // A 1000000 s return time means the ship is effectively never called back by time on this
         // level.
         timeShipBack = 1000000f;
-        pool.setEffectPool(4, 200, LoadResources.star);
+        pool.setEffectPool(RandomCreate.STAR, 200, LoadResources.star);
         Transform point = planet.Find("PosPlant").transform;
         pool.setEnemyPool(2, point.childCount, LoadResources.enemy[2], 4);
 
@@ -1252,12 +1252,12 @@ public class Main : MonoBehaviour {
                 RaycastHit hit;
                 if (Physics.Raycast(ray, out hit, 10f, NormalWalker.getNearLayerTwo(posCirc)))
                 {
-                    GameObject star = pool.getEffectPool(4);
+                    GameObject star = pool.getEffectPool(RandomCreate.STAR);
                     star.transform.localScale = Vector3.one * 2;
                     star.transform.position = hit.point;
                     star.transform.up = hit.normal;
                     star.GetComponent<ItemDrop>().notUpdate = true;
-                    star.GetComponent<ItemDrop>().setType(0);
+                    star.GetComponent<ItemDrop>().setType(ItemDrop.STAR);
                     star.GetComponent<ItemDrop>().initStar();
                     // These stars are set not to update, with a 3000 s lifetime, which in practice
                     // lasts the whole level.
@@ -1268,7 +1268,7 @@ public class Main : MonoBehaviour {
             // The helper transform only served to rotate; it is destroyed once its ring is placed.
             Destroy(planet.gameObject);
         }
-        pool.setBulletPool(9, 200, LoadResources.bulletTree,2);
+        pool.setBulletPool(Bullet.BULLET_TREE, 200, LoadResources.bulletTree,2);
     }
     private void initLevel5()
     {
@@ -1294,11 +1294,11 @@ public class Main : MonoBehaviour {
 
 
 
-        pool.setEffectPool(1, 20, LoadResources.appears[4]);
+        pool.setEffectPool(RandomCreate.PORTAL, 20, LoadResources.appears[4]);
         pool.setEnemyPool(1, 50, LoadResources.enemy[1],1);
-        pool.setBulletPool(11, 100, LoadResources.bulletPlasma, 4);
+        pool.setBulletPool(Bullet.BULLET_PLASMA, 100, LoadResources.bulletPlasma, 4);
 
-        pool.setBulletPool(9, 200, LoadResources.bulletTree,2);
+        pool.setBulletPool(Bullet.BULLET_TREE, 200, LoadResources.bulletTree,2);
         Transform hold = planet.Find("Hold").transform;
         for (int i = 0; i < point.childCount; i++)
         {
@@ -1315,15 +1315,15 @@ public class Main : MonoBehaviour {
     private void initLevel3()
     {
         pool.setEnemyPool(9, 50, LoadResources.enemy[4],5);
-        pool.setEffectPool(1, 10, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[2]);
         maxShieldInLevel = 10 + difficult;
         maxEnergyInLevel = 5 + difficult;
     }
     private void initLevel2()
     {
         pool.setEnemyPool(1, 50, LoadResources.enemy[1],1);
-        pool.setBulletPool(11, 100, LoadResources.bulletPlasma,4);
-        pool.setEffectPool(1, 20, LoadResources.appears[4]);
+        pool.setBulletPool(Bullet.BULLET_PLASMA, 100, LoadResources.bulletPlasma,4);
+        pool.setEffectPool(RandomCreate.PORTAL, 20, LoadResources.appears[4]);
     }
     private void initLevel0()
     {
@@ -1333,12 +1333,12 @@ public class Main : MonoBehaviour {
             maxTimeUpdate = 360f;
             timeShipBack = 60f;
         }
-        pool.setEffectPool(8, 10, LoadResources.LightningStrike);
-        pool.setEffectPool(2, 20, LoadResources.appears[3]);
+        pool.setEffectPool(RandomCreate.BOTL, 10, LoadResources.LightningStrike);
+        pool.setEffectPool(RandomCreate.THUNDER_RANDOM, 20, LoadResources.appears[3]);
         
         pool.setEnemyPool(0, 50, LoadResources.enemy[0],0);
-        pool.setEnemyPool(3, 50, LoadResources.LightningBeams, 2);
-        pool.setEffectPool(1, 10, LoadResources.appears[2]);
+        pool.setEnemyPool(RandomCreate.SURROUND, 50, LoadResources.LightningBeams, 2);
+        pool.setEffectPool(RandomCreate.PORTAL, 10, LoadResources.appears[2]);
         Transform portal = planet.Find("Portal");
         for (int i = 0; i < portal.childCount; i++)
         {
@@ -1732,15 +1732,15 @@ public class Main : MonoBehaviour {
     private void initLevel28()
     {
         pool.setEnemyPool(12, 50, LoadResources.enemy[6], 7);
-        pool.setEffectPool(1, 20, LoadResources.appears[2]);
+        pool.setEffectPool(RandomCreate.PORTAL, 20, LoadResources.appears[2]);
     }
     private void initLevel12()
     {
         timeShipBack = 180f;
         pool.setEnemyPool(12, 50, LoadResources.enemy[6], 7);
         pool.setEnemyPool(13, 20, LoadResources.enemy[7],8);
-        pool.setEffectPool(1, 20, LoadResources.appears[2]);
-        pool.setBulletPool(16, 200, LoadResources.bulletStone,7);
+        pool.setEffectPool(RandomCreate.PORTAL, 20, LoadResources.appears[2]);
+        pool.setBulletPool(Bullet.ROCK_ROLL, 200, LoadResources.bulletStone,7);
         Transform portal = planet.Find("Portal");
         for (int i = 0; i < 8; i++)
         {
@@ -2774,7 +2774,7 @@ public class Main : MonoBehaviour {
             if (!storm.activeSelf)
             {
                 storm.SetActive(true);
-                storm.GetComponent<Bullet>().setType(21);
+                storm.GetComponent<Bullet>().setType(Bullet.STORM);
                 storm.GetComponent<Bullet>().setLife(100000);
             }
 
@@ -2819,8 +2819,8 @@ public class Main : MonoBehaviour {
                 case 18:
                     if(step == 3)
                     {
-                        GameObject gsmoke = pool.getBulletPool(21);
-                        gsmoke.GetComponent<Bullet>().setType(21);
+                        GameObject gsmoke = pool.getBulletPool(Bullet.STORM);
+                        gsmoke.GetComponent<Bullet>().setType(Bullet.STORM);
                         gsmoke.GetComponent<Bullet>().maxParticle = 50;
                         gsmoke.transform.position = p.transform.position;
                         gsmoke.transform.rotation = p.transform.rotation;
@@ -2841,8 +2841,8 @@ public class Main : MonoBehaviour {
                     }
                     break;
                 case 6:
-                    GameObject gsmoked = pool.getBulletPool(21);
-                    gsmoked.GetComponent<Bullet>().setType(21);
+                    GameObject gsmoked = pool.getBulletPool(Bullet.STORM);
+                    gsmoked.GetComponent<Bullet>().setType(Bullet.STORM);
                     gsmoked.GetComponent<Bullet>().maxParticle = 50;
                     gsmoked.transform.position = p.transform.position;
                     gsmoked.transform.rotation = p.transform.rotation;
@@ -2861,8 +2861,8 @@ public class Main : MonoBehaviour {
                     }
                     break;
                 case 9:
-                    gsmoked = pool.getBulletPool(21);
-                    gsmoked.GetComponent<Bullet>().setType(21);
+                    gsmoked = pool.getBulletPool(Bullet.STORM);
+                    gsmoked.GetComponent<Bullet>().setType(Bullet.STORM);
                     gsmoked.GetComponent<Bullet>().maxParticle = 50;
                     gsmoked.transform.position = p.transform.position;
                     gsmoked.transform.rotation = p.transform.rotation;
@@ -2938,8 +2938,8 @@ public class Main : MonoBehaviour {
                     {
                         if (step == 16) break;
                     }
-                    GameObject gsmoke = pool.getBulletPool(21);
-                    gsmoke.GetComponent<Bullet>().setType(21);
+                    GameObject gsmoke = pool.getBulletPool(Bullet.STORM);
+                    gsmoke.GetComponent<Bullet>().setType(Bullet.STORM);
                     gsmoke.GetComponent<Bullet>().maxParticle = 50;
                     gsmoke.transform.position = p.transform.position;
                     gsmoke.transform.rotation = p.transform.rotation;
@@ -3144,7 +3144,7 @@ public class Main : MonoBehaviour {
             if (storm.activeSelf == false)
             {
                 storm.SetActive(true);
-                storm.GetComponent<Bullet>().setType(21);
+                storm.GetComponent<Bullet>().setType(Bullet.STORM);
                 storm.GetComponent<Bullet>().setLife(100000);
             }
 
@@ -3946,7 +3946,7 @@ public class Main : MonoBehaviour {
             if (timeCreate1 > numCircle)
             {
                 timeCreate1 = 0f;
-                RandomCreate.createRandom(2, 0);
+                RandomCreate.createRandom(RandomCreate.THUNDER_RANDOM, 0);
             }
         }
         
@@ -4083,7 +4083,7 @@ public class Main : MonoBehaviour {
             if (timeCreate1 > plantTime)
             {
                 timeCreate1 = 0f;
-                RandomCreate.createRandom(2, 0);
+                RandomCreate.createRandom(RandomCreate.THUNDER_RANDOM, 0);
             }
         }
 
@@ -4137,7 +4137,7 @@ public class Main : MonoBehaviour {
         if (timeCreate1 > scaleC)
         {
             timeCreate1 = 0;
-            RandomCreate.createRandom(2, 0);
+            RandomCreate.createRandom(RandomCreate.THUNDER_RANDOM, 0);
         }
 
         timeCreate2 += Time.deltaTime;
@@ -4164,8 +4164,8 @@ public class Main : MonoBehaviour {
         tTest += Time.deltaTime;
         if (tTest > 0.5f)
         {
-            GameObject g = p.getPool().getBulletPool(13);
-            g.GetComponent<Bullet>().setType(13);
+            GameObject g = p.getPool().getBulletPool(Bullet.BOMB_THROW);
+            g.GetComponent<Bullet>().setType(Bullet.BOMB_THROW);
             g.GetComponent<Bullet>().setEnemySingleHit();
             g.GetComponent<Bullet>().setSpeed(40f);
             g.GetComponent<Bullet>().setPool(true);
@@ -4519,8 +4519,8 @@ public class Main : MonoBehaviour {
         if (Input.GetKeyUp(KeyCode.Alpha3))
         {
 
-            GameObject bullet = p.getPool().getBulletPool(27);
-            bullet.GetComponent<Bullet>().setType(27);
+            GameObject bullet = p.getPool().getBulletPool(Bullet.ENERGY_EXPLODE);
+            bullet.GetComponent<Bullet>().setType(Bullet.ENERGY_EXPLODE);
             bullet.GetComponent<Bullet>().setLife(6f);
             bullet.GetComponent<Bullet>().setPool(true);
             bullet.transform.position = p.getTransform().position;
