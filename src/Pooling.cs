@@ -135,7 +135,7 @@ public class Pooling
         if (e.getType() == 16)
           continue;
 
-        if (e.getType() == 3)
+        if (e.getType() == RandomCreate.SURROUND)
           continue;
 
         if (e.getType() == 18)
